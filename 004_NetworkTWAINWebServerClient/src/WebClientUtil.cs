@@ -1,0 +1,94 @@
+namespace NetworkTWAINWebServerClient
+{
+    public class WebClientUtil
+    {
+        public static int EncodValue;
+        public static string EncodingByteString(int Encod, byte[] str)
+        {
+            string encod = "";
+            switch (EncodValue)
+            {
+                case 10:
+                    encod = "ISO_8859-7";
+                    break;
+                case 17:
+                    encod = "Shift_JIS";
+                    break;
+                case 36:
+                    encod = "KS_C_5601-1987";
+                    break;
+                case 2001:
+                    encod = "ISO-8859-1";
+                    break;
+                case 2025:
+                    encod = "GB2312";
+                    break;
+                case 2026:
+                    encod = "Big5";
+                    break;
+                case 2250:
+                    encod = "windows-1250";
+                    break;
+                case 2251:
+                    encod = "windows-1251";
+                    break;
+                default:
+                    encod = "Shift_JIS";
+                    break;
+            }
+            return System.Text.Encoding.GetEncoding(encod).GetString(str);
+        }
+
+        public static byte[] EncodingString(int Encod, string str)
+        {
+            string encod = "";
+            switch (EncodValue)
+            {
+                case 10:
+                    encod = "ISO_8859-7";
+                    break;
+                case 17:
+                    encod = "Shift_JIS";
+                    break;
+                case 36:
+                    encod = "KS_C_5601-1987";
+                    break;
+                case 2001:
+                    encod = "ISO-8859-1";
+                    break;
+                case 2025:
+                    encod = "GB2312";
+                    break;
+                case 2026:
+                    encod = "Big5";
+                    break;
+                case 2250:
+                    encod = "windows-1250";
+                    break;
+                case 2251:
+                    encod = "windows-1251";
+                    break;
+                default:
+                    encod = "Shift_JIS";
+                    break;
+            }
+            return System.Text.Encoding.GetEncoding(encod).GetBytes(str);
+        }
+
+        public static void logtext(string msg)
+        {
+            try
+            {
+                System.IO.FileStream fsOut = new System.IO.FileStream(@"c:\twain_if.log", System.IO.FileMode.Append);
+                msg = System.DateTime.Now.ToString() + ":" + msg + "\r\n";
+                byte[] buf = System.Text.Encoding.Default.GetBytes(msg);
+                fsOut.Write(buf, 0, buf.Length);
+                fsOut.Close();
+            }
+            catch
+            {
+            }
+        }
+
+    }
+}

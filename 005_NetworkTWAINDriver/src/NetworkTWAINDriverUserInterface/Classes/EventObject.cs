@@ -1,0 +1,13 @@
+namespace NetworkTWAINDriverUserInterface.Classes {
+    /// <summary>
+    /// イベント横渡しよう
+    /// </summary>
+    class EventObject {
+
+        /// <summary>
+        /// 生成子
+        /// </summary>
+        public EventObject() {
+        }
+    }
+}
