@@ -99,12 +99,13 @@ namespace NetworkCommonUtility.Class {
         string[] foldNameAry = chkDir.Split(Path.DirectorySeparatorChar);
         StringBuilder tmpDirPath = new StringBuilder();
         foreach (String foldName in foldNameAry) {
-          if (tmpDirPath.Length > 0) {
+          // An absolute path ("/tmp/a") splits into an empty first segment: the root.
+          if (tmpDirPath.Length > 0 || foldName != foldNameAry[0]) {
             tmpDirPath.Append(Path.DirectorySeparatorChar);
           }
 
           tmpDirPath.Append(foldName);
-          if (!Directory.Exists(tmpDirPath.ToString())) {
+          if (tmpDirPath.Length > 0 && !Directory.Exists(tmpDirPath.ToString())) {
             Directory.CreateDirectory(tmpDirPath.ToString());
           }
         }

@@ -96,7 +96,7 @@ namespace NetworkTWAINDriver
                         ci.MACaddress = ndi[i].PhysicalAddress;
                         for (int j = 0; j < ndi[i].IpAddressCount; j++)
                         {
-                            if (ndi[i].IpAddress.ToString().IndexOf('.') >= 0)
+                            if (ndi[i].IpAddress[j].ToString().IndexOf('.') >= 0)
                             {
                                 ci.IPv4address = ndi[i].IpAddress[j];
                             }

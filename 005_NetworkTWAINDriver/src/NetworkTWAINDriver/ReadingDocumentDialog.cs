@@ -460,7 +460,7 @@ namespace NetworkTWAINDriver
 			}
 			// Closes in save-only mode and after scanner-mode network or not-found errors. Setting
 			// Isfinish first lets WorkingDialog_FormClosing allow the close.
-			if (CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_SAVEONLY || ((CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN && daialogResult == WORKINGDIALOG_RESULT.RESULT_ERROR_NW)||(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN && daialogResult == WORKINGDIALOG_RESULT.RESULT_ERROR_NOT_FOUND))){
+			if (CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_STANDALONE || ((CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN && daialogResult == WORKINGDIALOG_RESULT.RESULT_ERROR_NW)||(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN && daialogResult == WORKINGDIALOG_RESULT.RESULT_ERROR_NOT_FOUND))){
 				Is_Cancel=false;
 				Isfinish=true;
 				this.Close();

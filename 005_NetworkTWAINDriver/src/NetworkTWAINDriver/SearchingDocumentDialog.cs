@@ -203,7 +203,7 @@ namespace NetworkTWAINDriver
                         e.Cancel = true;
                         return;
                     }
-                    if (dl[index].statusCode == (int)NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE.TIB_NO_ERR)
+                    if (dl[index].statusCode == (int)NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE.TIB_STATUS_NOERROR)
                     {
                         // A successful batch stops the disk-wait timer started by an earlier sleep
                         // response.
@@ -222,7 +222,7 @@ namespace NetworkTWAINDriver
                         index++;
 
                     }
-                    else if (dl[index].statusCode == (int)NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE.TIB_E_HARDDISK_SLEEP)
+                    else if (dl[index].statusCode == (int)NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE.TIB_STATUS_HDD_SLEEP)
                     {
                         NetworkTWAINDriver.Classes.LogUtil.PutErrorLog("[SeachDocDlg]BOX HDD SLEEP");
                         // The timer starts only on the first sleep response. Later sleep responses

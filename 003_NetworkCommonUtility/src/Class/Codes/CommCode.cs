@@ -54,7 +54,9 @@ namespace NetworkCommonUtility.Class.Codes
         PEC_CANON = 1602,
         PEC_BROTHER_INDUSTRIES = 2435,
         PEC_LEGEND_HOLDINGS = 9833,
-        PEC_IMAGISTICS_INTERNATIONA = 13024
+        PEC_IMAGISTICS_INTERNATIONA = 13024,
+        // Maker code of the network TWAIN devices this driver lists (the discovery stand-in reports it)
+        WthCode = 65535
     }
     /// <summary>
     /// Faxが送信してできるフォーマット

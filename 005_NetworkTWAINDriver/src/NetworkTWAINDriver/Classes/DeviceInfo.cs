@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Text;
 using NetworkCommonUtility;
 using NetworkTWAINDriver.Classes;
-using NetworkCommonUtility.API;
 using System.Net;
 using NetworkCommonUtility.Device;
 using NetworkTWAINDriver.Classes.Cfg;
@@ -460,10 +459,10 @@ namespace NetworkTWAINDriver.Classes
                 try
                 {
                     // GetDeviceList starts discovery into ptrBoxInfLst; any code other than
-                    // MKAPI_SUCCESS ends the whole search with a DeviceException that carries that
+                    // MONAPI_RET_NORMAL ends the whole search with a DeviceException that carries that
                     // code.
                     int iRet = DeviceUtil.GetDeviceList(cond, maxResultNum, ptrBoxInfLst);
-                    if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MKAPI_SUCCESS))
+                    if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
                     {
                         throw new DeviceException("can not seach",
                             (NetworkCommonUtility.Class.Codes.MonApiReturnValue)iRet);
@@ -478,7 +477,7 @@ namespace NetworkTWAINDriver.Classes
                         Thread.Sleep(500);
                         iRet = DeviceUtil.PeekDevList(ptrDisInf);
                         LogUtil.PutInfoLog("[DeviceInfo]PeekDevList:" + iRet);
-                        if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MKAPI_SUCCESS))
+                        if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
                         {
                             LogUtil.PutInfoLog("[DeviceInfo]DeviceSerch Error");
                             throw new DeviceException(
@@ -505,7 +504,7 @@ namespace NetworkTWAINDriver.Classes
                             // キャンセル開始
                             cancelSerch = true;
 
-                            if (DeviceUtil.CancelDevList() != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MKAPI_SUCCESS))
+                            if (DeviceUtil.CancelDevList() != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
                             {
                                 throw new DeviceException(
                                     "[DeviceInfo]Can Not Cancel Serch",
@@ -517,7 +516,7 @@ namespace NetworkTWAINDriver.Classes
                             {
                                 Thread.Sleep(100);
                                 iRet = DeviceUtil.PeekDevList(ptrDisInf);
-                                if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MKAPI_SUCCESS))
+                                if (iRet != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
                                 {
                                     throw new DeviceException(
                                     "[DeviceInfo]Can Not Cancel Serch",
@@ -555,13 +554,13 @@ namespace NetworkTWAINDriver.Classes
 
                         // Moves to the next record by structSize bytes; getNum counts the steps so
                         // that the pointer can be moved back afterwards.
-                        ptrBoxInfLst = (IntPtr)((int)ptrBoxInfLst + structSize);
+                        ptrBoxInfLst = (IntPtr)((long)ptrBoxInfLst + structSize);
                         getNum++;
                     }
 
                     // Moves back to the start address returned by AllocCoTaskMem, which is the
                     // address FreeCoTaskMem in the finally block must receive.
-                    ptrBoxInfLst = (IntPtr)((int)ptrBoxInfLst - (getNum *
+                    ptrBoxInfLst = (IntPtr)((long)ptrBoxInfLst - (getNum *
                         structSize));
                 }
                 finally

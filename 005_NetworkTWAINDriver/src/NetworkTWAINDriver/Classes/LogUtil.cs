@@ -24,14 +24,14 @@ namespace NetworkTWAINDriver.Classes
 
         public LogUtil()
         {
-            log4Util = new NetworkCommonUtility.Class.Log4NetLogUtility(System.Enum.GetName(typeof(NetworkCommonUtility.Class.Codes.MamLoggerNames), NetworkCommonUtility.Class.Codes.MamLoggerNames.NtdLog));            
+            log4Util = new NetworkCommonUtility.Class.Log4NetLogUtility(System.Enum.GetName(typeof(NetworkCommonUtility.Class.Codes.MamLoggerNames), NetworkCommonUtility.Class.Codes.MamLoggerNames.NtdLogger));            
         }
         /// <summary>
         /// Configures from the given XML file before InitLogs redirects the output.
         /// </summary>
         public LogUtil(string XMLpath)
         {
-            log4Util = new NetworkCommonUtility.Class.Log4NetLogUtility(System.Enum.GetName(typeof(NetworkCommonUtility.Class.Codes.MamLoggerNames), NetworkCommonUtility.Class.Codes.MamLoggerNames.NtdLog));
+            log4Util = new NetworkCommonUtility.Class.Log4NetLogUtility(System.Enum.GetName(typeof(NetworkCommonUtility.Class.Codes.MamLoggerNames), NetworkCommonUtility.Class.Codes.MamLoggerNames.NtdLogger));
             if (log4Util != null)
             {
                 log4Util.Configure(XMLpath);

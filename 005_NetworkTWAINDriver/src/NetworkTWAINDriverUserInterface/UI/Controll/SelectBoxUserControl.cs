@@ -16,6 +16,7 @@ using NetworkTWAINDriver.Classes;
 using NetworkTWAINDriverUserInterface.UI.Controll;
 using NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService;
 using NetworkTWAINDriver.Classes.Codes;
+using Cfg = NetworkTWAINDriver.Classes.Cfg;
 #endregion
 namespace NetworkTWAINDriverUserInterface.UI.Controll
 {
@@ -588,7 +589,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 ImageBoxCollection = NetworkTWAINDriver.Classes.CabinetData.Instance().ImageBoxListCabinet;
                 if (ImageBoxCollection != null)
                 {
-                    if (workingDlg.WorkingDlgResult == NetworkTWAINDriver.WORKINGDIALOG_RESULT.RESULT_OK)
+                    if (workingDlg.WorkingDlgResult == NetworkTWAINDriver.WORKINGDIALOG_RESULT.RESULT_NOERROR)
                     {
                         LogUtil.PutInfoLog("BOX List Screen：finish serach box OK");
                         // The dialog supplies the pad width for file counts. The same width is

@@ -262,7 +262,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
             }
             // In standard mode the multi-document message option does not apply, so its box is
             // disabled and its saved state is not loaded.
-            if (CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_STANDARD)
+            if (CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_STANDALONE)
             {
                 ObjectionCheckBox2.Enabled = false;
             }
@@ -364,7 +364,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
 
             lock (CabinetData.Instance().LocalFilePath)
             {
-                if (CabinetData.Instance().ExecType == NetworkTWAINDriver.Classes.EXECTYPE.EXECTYPE_STANDARD)
+                if (CabinetData.Instance().ExecType == NetworkTWAINDriver.Classes.EXECTYPE.EXECTYPE_STANDALONE)
                 {
                     // In standard mode a target folder must be chosen first; the last folder used
                     // is preselected and the new one is saved back to settings.
@@ -824,7 +824,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 DeleteingDocumentDialog d = new DeleteingDocumentDialog(MaxIndex);
                 d.ShowDialog(this.ParentForm);
                 ret = d.WorkingDlgResult;
-                if (ret != WORKINGDIALOG_RESULT.RESULT_SUCCESS)
+                if (ret != WORKINGDIALOG_RESULT.RESULT_NOERROR)
                 {
                     LogUtil.PutInfoLog("[DocList]Delete Server Img Error");
                     string err = "";
@@ -932,7 +932,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 searchingDlg.ShowDialog(this.ParentForm);
                 // On success the cabinet holds the fresh list, and its documents are appended in
                 // server order; DefaultView.Sort then orders the display.
-                if (searchingDlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_SUCCESS)
+                if (searchingDlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_NOERROR)
                 {
                     LogUtil.PutInfoLog("[DocList]Seach Doc OK");
                     //ドキュメントリストオブジェクトを取得してデータを画面へ表示する

@@ -1,0 +1,18 @@
+# Builds everything into out/ (native stand-ins with gcc, assemblies with dotnet) and runs the
+# tests with xunit's net48 console runner under Mono. See README.md.
+OUT    := out
+NATIVE := $(patsubst stubs/native/%.c,$(OUT)/lib%.so,$(wildcard stubs/native/*.c))
+LIBS_FioDll := -ltiff
+PKGS    = $(shell dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+export MONO_IOMAP := all
+
+.PHONY: build test
+build: $(NATIVE)
+	dotnet build NetworkTWAINDriver.slnx -nologo -clp:ErrorsOnly
+
+$(OUT)/lib%.so: stubs/native/%.c $(wildcard stubs/native/*.h)
+	@mkdir -p $(OUT)
+	gcc -shared -fPIC -O2 -Wall -o $@ $< $(LIBS_$*) -lpthread
+
+test: build
+	cd $(OUT) && mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.dll -noshadow -parallel none
