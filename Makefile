@@ -15,4 +15,4 @@ $(OUT)/lib%.so: stubs/native/%.c $(wildcard stubs/native/*.h)
 	gcc -shared -fPIC -O2 -Wall -o $@ $< $(LIBS_$*) -lpthread
 
 test: build
-	cd $(OUT) && mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.dll -noshadow -parallel none
+	cd $(OUT) && XDG_CONFIG_HOME=$$(mktemp -d) mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.dll -noshadow -parallel none

@@ -30,7 +30,7 @@ namespace NetworkCommonUtility.Class {
 
     // 自クラスで使用する定数
     private const string numericRegex = @"^[0-9]+$";
-    private const string invalidCharsRegex = @"[~!@#$%^&*()[]{}/;'""|\]+$";
+    private const string invalidCharsRegex = @"[~!@#$%^&*()\[\]{}/;'""|\\]";
     /// <summary>
     /// Character-class body, not a full pattern: IsRegMatch wraps it in ^[...]+$, giving one or
     /// more ASCII letters or digits.
@@ -675,7 +675,7 @@ namespace NetworkCommonUtility.Class {
       }
 
       // 差分調査
-      return (Math.Abs(Convert.ToInt32(endAddrStrTmp) - Convert.ToInt32(startAddrStrTmp)) < count);
+      return (Math.Abs(Convert.ToInt32(endAddrStrTmp, 16) - Convert.ToInt32(startAddrStrTmp, 16)) < count);
     }
 
     /// <summary>
