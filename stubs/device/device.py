@@ -130,7 +130,8 @@ class Handler(BaseHTTPRequestHandler):
         head = x("p:statusCode", status) + x("p:boxid", field(req, "boxid"))
         if status:
             return head + x("p:totalNum", 0) + x("p:resultsNum", 0)
-        # TIB_SORT_KEY: 3 id, 4 name, 5 kind, 6 date, 8 size (7, the user id, is empty here).
+        # TIB_SORT_KEY: 3 id, 4 name, 5 kind, 6 date, 8 size (7, the user id, is empty here);
+        # sortOrder true is ascending.
         key = {3: "id", 4: "name", 5: "type", 6: "date", 8: "size"}.get(int(field(req, "sortKey") or 0), "name")
         docs = sorted(box.docs(), key=lambda d: d[key], reverse=field(req, "sortOrder") == "false")
         host = self.headers.get("Host", self.server.server_address[0])

@@ -116,7 +116,8 @@ static void *read_dib(TIFF *t, int pg, int32_t *err)
     TIFFGetField(t, TIFFTAG_YRESOLUTION, &yres);
     TIFFGetFieldDefaulted(t, TIFFTAG_RESOLUTIONUNIT, &unit);
 
-    bits = ((spp == 1 || planar == PLANARCONFIG_CONTIG) && (bps == 1 || bps == 4 || bps == 8) && !TIFFIsTiled(t) &&
+    bits = ((spp == 1 || planar == PLANARCONFIG_CONTIG) && !TIFFIsTiled(t) &&
+            (bps == 1 || bps == 4 || bps == 8) &&
             (photo == PHOTOMETRIC_MINISWHITE || photo == PHOTOMETRIC_MINISBLACK ||
              photo == PHOTOMETRIC_PALETTE)) ? bps : 24;
     ncol = bits == 24 ? 0 : 1 << bits;

@@ -177,8 +177,9 @@ unsigned GetPrivateProfileString(const char *app, const char *key, const char *d
         pos = copy_value(buf, size, ini.l[k].val);
         app = NULL;
     }
-    /* A missing key, or a section without keys, gives the default (trailing blanks dropped). */
-    if (app && !pos) {
+    /* A missing key gives the default (trailing blanks dropped); listing the keys of an empty or
+     * missing section gives none, as INIFileManager expects. */
+    if (app && key && !pos) {
         char *d = strdup(def ? def : "");
         char *e = d + strlen(d);
         while (e > d && e[-1] == ' ') *--e = 0;

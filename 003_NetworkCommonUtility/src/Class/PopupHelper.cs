@@ -133,20 +133,20 @@ namespace NetworkCommonUtility.Class{
 				pPopup = Marshal.AllocCoTaskMem(Marshal.SizeOf(popup));
 				Marshal.StructureToPtr(popup, pPopup, true);
 
-				// helpFile is passed as bytes in the system default code page, and that page's
-				// code also decides which entry point is called.
+				// helpFile is passed as zero-terminated bytes in the system default code page, and
+				// that page's code also decides which entry point is called.
 				Encoding enc = Encoding.Default;
 				if( enc.CodePage == Encoding.Unicode.CodePage ){
 					HtmlHelp_Popup_HelperW(
 						IntPtr.Zero,
-						enc.GetBytes(helpFile),
+						enc.GetBytes(helpFile + "\0"),
 						HH_DISPLAY_TEXT_POPUP,
 						pPopup);
 				}
 				else{
 					HtmlHelp_Popup_HelperA(
 					IntPtr.Zero,
-					enc.GetBytes(helpFile),
+					enc.GetBytes(helpFile + "\0"),
 					HH_DISPLAY_TEXT_POPUP,
 					pPopup);
 				}

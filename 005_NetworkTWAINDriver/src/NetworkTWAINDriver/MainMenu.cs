@@ -123,6 +123,7 @@ namespace NetworkTWAINDriver
             }
             currentPage = page;
             Controls.Add(page);
+            ClientSize = page.Size;
             toolTip1.RemoveAll();
             Dictionary<Control, string> helpList = page.HelpList;
             if (helpList != null)

@@ -78,6 +78,19 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         public SelectObjectUserControl()
         {
             InitializeComponent();
+            // Mono's grid raises DataBindingComplete only when DataSource is set, not when the rows
+            // of the bound table change, so the list's own changes are passed on to the handler.
+            dataGridView1.DataSourceChanged += delegate
+            {
+                DataTable table = dataGridView1.DataSource as DataTable;
+                if (table != null)
+                {
+                    table.DefaultView.ListChanged += delegate (object s, System.ComponentModel.ListChangedEventArgs e)
+                    {
+                        dataGridView1_DataBindingComplete(dataGridView1, new DataGridViewBindingCompleteEventArgs(e.ListChangedType));
+                    };
+                }
+            };
         }
 
         //アスタリスク固定かどうか
@@ -447,7 +460,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         private void dataGridView1_CurrentCellChanged(object sender, EventArgs e)
         {
 
-            if (dataGridView1.SelectedRows.Count > 0)
+            // Under Mono a row that a filter has just hidden can stay selected with no bound item.
+            if (dataGridView1.SelectedRows.Count > 0 && dataGridView1.SelectedRows[0].DataBoundItem != null)
             {
                 DataRowView drv = dataGridView1.SelectedRows[0].DataBoundItem as DataRowView;
                 dr = drv.Row.Table.NewRow();

@@ -1,0 +1,61 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using NetworkCommonUtility.Class.Codes;
+using NetworkCommonUtility.Device;
+using Xunit;
+
+namespace NetworkTWAINDriver.Tests
+{
+    public class DeviceDiscoveryTests
+    {
+        // J14: a device answering the community on 127.0.0.1 is found and becomes a record.
+        [Fact]
+        public void GetDeviceListFindsDeviceOnLoopback()
+        {
+            string oldPort = Environment.GetEnvironmentVariable("NTD_DISCOVERY_PORT");
+            int size = Marshal.SizeOf(typeof(DeviceUtil.MONAPI_DiscoveryResult));
+            IntPtr results = Marshal.AllocCoTaskMem(size * 4);
+            IntPtr inf = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(DeviceUtil.MONAPI_DiscoveryInf)));
+            DeviceUtil.MONAPI_DiscoveryInf state;
+            using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", ((IPEndPoint)device.Client.LocalEndPoint).Port.ToString());
+                Task.Run(() =>
+                {
+                    IPEndPoint peer = null;
+                    if (Encoding.ASCII.GetString(device.Receive(ref peer)) != "NTD-DISCOVER public") return;
+                    byte[] answer = Encoding.UTF8.GetBytes("name=Test MFP\nlocation=Lab 2\nmac=0011223344ff\nport=8443\nssl=1\n");
+                    device.Send(answer, answer.Length, peer);
+                });
+                DeviceUtil.DiscoveryCond cond = new DeviceUtil.DiscoveryCond { Community = "public", StartIP = "127.0.0.1", EndIP = "127.0.0.1" };
+                Assert.Equal(0, DeviceUtil.GetDeviceList(cond, 4, results));
+                do
+                {
+                    Thread.Sleep(50);
+                    Assert.Equal(0, DeviceUtil.PeekDevList(inf));
+                    state = (DeviceUtil.MONAPI_DiscoveryInf)Marshal.PtrToStructure(inf, typeof(DeviceUtil.MONAPI_DiscoveryInf));
+                } while (state.nStateBcs != 0 || state.nStateIps != 0);
+            }
+            Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", oldPort);
+            DeviceUtil.MONAPI_DiscoveryResult record = (DeviceUtil.MONAPI_DiscoveryResult)Marshal.PtrToStructure(results, typeof(DeviceUtil.MONAPI_DiscoveryResult));
+            Marshal.FreeCoTaskMem(results);
+            Marshal.FreeCoTaskMem(inf);
+
+            Assert.Equal(1, state.nDevBcs + state.nDevIps);
+            Assert.Equal((int)MakerCode.WthCode, record.MakerCode);
+            DevInfo dev = new DevInfo(record);
+            Assert.Equal("127.0.0.1", dev.DispAddress);
+            Assert.Equal("Test MFP", dev.DeviceDes);
+            Assert.Equal("Lab 2", dev.SysLocation);
+            Assert.True(dev.IsNwTwain);
+            Assert.True(dev.IsNwTwainSsl);
+            Assert.Equal(8443, dev.NwTwainPortNo);
+            Assert.Equal(0x0011223344ffL, dev.MacAddress);
+        }
+    }
+}
