@@ -16,3 +16,10 @@ $(OUT)/lib%.so: stubs/native/%.c $(wildcard stubs/native/*.h)
 
 test: build
 	cd $(OUT) && XDG_CONFIG_HOME=$$(mktemp -d) mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.dll -noshadow -parallel none
+
+# The program with the device stand-in (on a copy of its sample folder: deletes are real).
+DEVICE = rm -rf /tmp/ntd-device && cp -r stubs/device/sample /tmp/ntd-device && \
+	{ python3 stubs/device/device.py --folder /tmp/ntd-device & dev=$$!; sleep 1; }
+.PHONY: run
+run: build
+	$(DEVICE); cd $(OUT) && mono NetworkTWAINDriver.exe; kill $$dev

@@ -94,7 +94,7 @@ namespace NetworkTWAINDriver
             public DocumentConverter(string logFile)
             {
                 //文字列(utf-16)→配列(ANSI)
-                byte[] log_bytes = Encoding.Default.GetBytes(logFile);
+                byte[] log_bytes = Encoding.Default.GetBytes(logFile + "\0");
                 //---------------------------------------------------
                 //  初期化 ﾌｧｴｲﾙ、フォルダ等の確認を行って
                 //         いないため、事前に行う事
@@ -112,7 +112,7 @@ namespace NetworkTWAINDriver
             public void FileOpen(string srcFile)
             {
                 UInt32 PageNum = 0;
-                byte[] src_bytes = Encoding.Default.GetBytes(srcFile);
+                byte[] src_bytes = Encoding.Default.GetBytes(srcFile + "\0");
                 // A file is opened only when no handle is held, so a second FileOpen without
                 // FileClose keeps the first file.
                 if (this.hFileHandle == (System.IntPtr)0)
@@ -152,7 +152,7 @@ namespace NetworkTWAINDriver
             {
                 int ret = 0;
                 UInt32 PageNum = 0;
-                byte[] src_bytes = Encoding.Default.GetBytes(srcFile);
+                byte[] src_bytes = Encoding.Default.GetBytes(srcFile + "\0");
                 ret = DVAPI_FioGetPageNums(src_bytes, ref PageNum);
                 // As with the handle version, a failing native call is reported as 0 pages.
                 if (ret != (int)DOCMENT_ERROR_ID.ID_NO_ERROR)
@@ -269,7 +269,7 @@ namespace NetworkTWAINDriver
                     IntPtr pDibMem = new System.IntPtr(null);
                     // Same ownership as the handle path: once this succeeds, hDibMem is freed in
                     // the finally below.
-                    ret = DVAPI_FioReadDibToMem(src_bytes, pgNo,ref PageNum, ref hDibMem);
+                    ret = DVAPI_FioReadDibToMem(Encoding.Default.GetBytes(srcFile + "\0"), pgNo,ref PageNum, ref hDibMem);
                     if (ret != (int)DOCMENT_ERROR_ID.ID_NO_ERROR)
                     {
                         Exception ex = new Exception("DIBコンバート失敗" + ret.ToString());

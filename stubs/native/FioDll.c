@@ -258,7 +258,8 @@ static int32_t write_pdf(TIFF *t, FILE *f)
             char content[128];
             int len = sprintf(content, "q %.2f 0 0 %.2f 0 0 cm /Im0 Do Q\n", pw, ph);
             off[obj + 1] = ftell(f);
-            fprintf(f, "%d 0 obj\n<< /Length %d >>\nstream\n%sendstream\nendobj\n", obj + 1, len, content);
+            fprintf(f, "%d 0 obj\n<< /Length %d >>\nstream\n%sendstream\nendobj\n",
+                    obj + 1, len, content);
         }
         off[obj + 2] = ftell(f);
         fprintf(f, "%d 0 obj\n<< /Type /XObject /Subtype /Image /Width %d /Height %d "

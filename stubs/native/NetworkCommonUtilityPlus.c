@@ -89,15 +89,15 @@ static int split(const char *buf, char out[10][64])
     return n;
 }
 
-/* Number of addresses of pair i (an IPv4 range, or one address). */
+/* Number of addresses of pair i (an IPv4 range, or its start address alone); *first is the
+ * start of an IPv4 pair. */
 static uint32_t pair_count(const Job *j, int i, uint32_t *first)
 {
     struct in_addr a, b;
-    if (inet_pton(AF_INET, j->start[i], &a) == 1 && inet_pton(AF_INET, j->end[i], &b) == 1) {
-        *first = ntohl(a.s_addr);
-        return ntohl(b.s_addr) >= *first ? ntohl(b.s_addr) - *first + 1 : 0;
-    }
-    return 1;
+    if (inet_pton(AF_INET, j->start[i], &a) != 1) return 1;
+    *first = ntohl(a.s_addr);
+    if (inet_pton(AF_INET, j->end[i], &b) != 1) return 1;
+    return ntohl(b.s_addr) >= *first ? ntohl(b.s_addr) - *first + 1 : 0;
 }
 
 /* Turns an answer into the next record of the caller's array. */
@@ -190,7 +190,8 @@ static void *search(void *arg)
                 }
             } else {
                 snprintf(addr, sizeof(addr), "%.*s", (int)strcspn(j->start[i], "%"), j->start[i]);
-                if (inet_pton(AF_INET6, addr, &v6.sin6_addr) == 1 && IN6_IS_ADDR_LOOPBACK(&v6.sin6_addr)) {
+                if (inet_pton(AF_INET6, addr, &v6.sin6_addr) == 1 &&
+                    IN6_IS_ADDR_LOOPBACK(&v6.sin6_addr)) {
                     v6.sin6_family = AF_INET6;
                     v6.sin6_port = htons(j->port);
                     ask(j, (struct sockaddr *)&v6, sizeof(v6), addr);

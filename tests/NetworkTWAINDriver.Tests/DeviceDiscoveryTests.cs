@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 using NetworkCommonUtility.Class.Codes;
 using NetworkCommonUtility.Device;
 using Xunit;
+using Inf = NetworkCommonUtility.Device.DeviceUtil.MONAPI_DiscoveryInf;
+using Result = NetworkCommonUtility.Device.DeviceUtil.MONAPI_DiscoveryResult;
 
 namespace NetworkTWAINDriver.Tests
 {
@@ -18,31 +20,33 @@ namespace NetworkTWAINDriver.Tests
         public void GetDeviceListFindsDeviceOnLoopback()
         {
             string oldPort = Environment.GetEnvironmentVariable("NTD_DISCOVERY_PORT");
-            int size = Marshal.SizeOf(typeof(DeviceUtil.MONAPI_DiscoveryResult));
-            IntPtr results = Marshal.AllocCoTaskMem(size * 4);
-            IntPtr inf = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(DeviceUtil.MONAPI_DiscoveryInf)));
-            DeviceUtil.MONAPI_DiscoveryInf state;
+            IntPtr results = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(Result)) * 4);
+            IntPtr inf = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(Inf)));
+            Inf state;
             using (UdpClient device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
-                Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", ((IPEndPoint)device.Client.LocalEndPoint).Port.ToString());
+                int port = ((IPEndPoint)device.Client.LocalEndPoint).Port;
+                Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", port.ToString());
                 Task.Run(() =>
                 {
                     IPEndPoint peer = null;
                     if (Encoding.ASCII.GetString(device.Receive(ref peer)) != "NTD-DISCOVER public") return;
-                    byte[] answer = Encoding.UTF8.GetBytes("name=Test MFP\nlocation=Lab 2\nmac=0011223344ff\nport=8443\nssl=1\n");
+                    byte[] answer = Encoding.UTF8.GetBytes(
+                        "name=Test MFP\nlocation=Lab 2\nmac=0011223344ff\nport=8443\nssl=1\n");
                     device.Send(answer, answer.Length, peer);
                 });
-                DeviceUtil.DiscoveryCond cond = new DeviceUtil.DiscoveryCond { Community = "public", StartIP = "127.0.0.1", EndIP = "127.0.0.1" };
+                DeviceUtil.DiscoveryCond cond = new DeviceUtil.DiscoveryCond
+                    { Community = "public", StartIP = "127.0.0.1", EndIP = "127.0.0.1" };
                 Assert.Equal(0, DeviceUtil.GetDeviceList(cond, 4, results));
                 do
                 {
                     Thread.Sleep(50);
                     Assert.Equal(0, DeviceUtil.PeekDevList(inf));
-                    state = (DeviceUtil.MONAPI_DiscoveryInf)Marshal.PtrToStructure(inf, typeof(DeviceUtil.MONAPI_DiscoveryInf));
+                    state = (Inf)Marshal.PtrToStructure(inf, typeof(Inf));
                 } while (state.nStateBcs != 0 || state.nStateIps != 0);
             }
             Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", oldPort);
-            DeviceUtil.MONAPI_DiscoveryResult record = (DeviceUtil.MONAPI_DiscoveryResult)Marshal.PtrToStructure(results, typeof(DeviceUtil.MONAPI_DiscoveryResult));
+            Result record = (Result)Marshal.PtrToStructure(results, typeof(Result));
             Marshal.FreeCoTaskMem(results);
             Marshal.FreeCoTaskMem(inf);
 

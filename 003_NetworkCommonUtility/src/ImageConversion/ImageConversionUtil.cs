@@ -85,7 +85,7 @@ namespace NetworkCommonUtility.ImageConversion
         {
             // Encoding.Default is the ANSI code page, so characters outside it do not reach the
             // library intact.
-            byte[] lofFilePath = Encoding.Default.GetBytes(logFile);
+            byte[] lofFilePath = Encoding.Default.GetBytes(logFile + "\0");
             int retInfo = DVAPI_Init(lofFilePath);
             // Any nonzero result aborts construction, so an instance exists only after DVAPI_Init
             // has succeeded.
@@ -132,8 +132,8 @@ namespace NetworkCommonUtility.ImageConversion
             // ファイル名連番方式(0:連番方式, 1:A-Z方式)
             int fNameMethod = FNAME_SEQNUM;
 
-            byte[] sourcePath = Encoding.Default.GetBytes(srcFile);
-            byte[] destPath = Encoding.Default.GetBytes(dstFile);
+            byte[] sourcePath = Encoding.Default.GetBytes(srcFile + "\0");
+            byte[] destPath = Encoding.Default.GetBytes(dstFile + "\0");
             int fileFormat = FMT_AS_ORIG;
             int retCode = 0;
 

@@ -25,9 +25,9 @@ namespace NetworkTWAINDriver
         public InputPasswordDialog(string device, string box)
         {
             Text = GetName("title_title");
-            AddLabel(16, GetName("device_lable") + device);
-            AddLabel(40, GetName("box_lable") + box);
-            AddLabel(70, GetName("password_lable"));
+            AddLabel(16, 380, GetName("device_lable") + device);
+            AddLabel(40, 380, GetName("box_lable") + box);
+            AddLabel(70, 120, GetName("password_lable"));
             passwordBox.Location = new Point(140, 67);
             passwordBox.Size = new Size(250, 20);
             passwordBox.PasswordChar = '*';
@@ -59,11 +59,11 @@ namespace NetworkTWAINDriver
             return NameConfig.GetSetting(NameSections.EntryPassword, key);
         }
 
-        private void AddLabel(int y, string text)
+        private void AddLabel(int y, int width, string text)
         {
             Label label = new Label();
             label.Location = new Point(16, y);
-            label.Size = new Size(380, 20);
+            label.Size = new Size(width, 20);
             label.Text = text;
             Controls.Add(label);
         }

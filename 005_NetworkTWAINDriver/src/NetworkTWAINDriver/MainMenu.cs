@@ -122,8 +122,16 @@ namespace NetworkTWAINDriver
                 Controls.Remove(currentPage);
             }
             currentPage = page;
+            // The window takes the size of the screen's controls, which Mono scales with its font
+            // (a derived screen's twice).
+            Rectangle bounds = Rectangle.Empty;
+            foreach (Control control in page.Controls)
+            {
+                bounds = bounds.IsEmpty ? control.Bounds : Rectangle.Union(bounds, control.Bounds);
+            }
+            ClientSize = new Size(bounds.Right + bounds.Left + 4, bounds.Bottom + bounds.Left + 4);
+            page.Dock = DockStyle.Fill;
             Controls.Add(page);
-            ClientSize = page.Size;
             toolTip1.RemoveAll();
             Dictionary<Control, string> helpList = page.HelpList;
             if (helpList != null)

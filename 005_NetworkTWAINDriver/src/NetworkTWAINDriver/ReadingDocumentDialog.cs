@@ -701,11 +701,12 @@ namespace NetworkTWAINDriver
 		/// <summary>
 		/// GetFullPath resolves "..", and the trailing backslash stops "C:\Output\a" from matching
 		/// the folder "C:\Out". The length test refuses the folder itself, as with an empty name.
-		/// The comparison ignores case, as Windows paths do.
+		/// The comparison ignores case, as Windows paths do. Backslashes are read as separators
+		/// where they are not (Mono), so that ".." in "dir\..\x" is resolved there too.
 		/// </summary>
 		private static bool IsInsideFolder(string folder, string file){
-			string root = Path.GetFullPath(folder + "\\");
-			string full = Path.GetFullPath(file);
+			string root = Path.GetFullPath((folder + "\\").Replace('\\', Path.DirectorySeparatorChar));
+			string full = Path.GetFullPath(file.Replace('\\', Path.DirectorySeparatorChar));
 			return full.Length > root.Length && full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
 		}
 
