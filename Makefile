@@ -20,6 +20,10 @@ test: build
 # The program with the device stand-in (on a copy of its sample folder: deletes are real).
 DEVICE = rm -rf /tmp/ntd-device && cp -r stubs/device/sample /tmp/ntd-device && \
 	{ python3 stubs/device/device.py --folder /tmp/ntd-device & dev=$$!; sleep 1; }
-.PHONY: run
+.PHONY: run twain
 run: build
 	$(DEVICE); cd $(OUT) && mono NetworkTWAINDriver.exe; kill $$dev
+
+# The TWAIN data-source stand-in hosting the driver; the pages land in /tmp/ntd-pages.
+twain: build
+	$(DEVICE); cd $(OUT) && mono TwainDataSource.exe /tmp/ntd-pages; kill $$dev

@@ -11,6 +11,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using NetworkTWAINDriver.Classes;
@@ -36,7 +37,8 @@ static class TwainDataSource
         app.Text = "Scanning application (TWAIN data source stand-in)";
         app.Size = new System.Drawing.Size(800, 600);
         int end = 0;
-        // The application's window keeps its own thread pumping: the driver's window is owned by it.
+        // As in a scanning application, the window's thread runs a message loop; the driver's
+        // window is centred on this window and owned by it.
         app.Shown += delegate
         {
             IntPtr handle = app.Handle;
@@ -76,7 +78,10 @@ static class TwainDataSource
             int pages = 0;
             while (end == 2)
             {
-                ui.Ntd_GetImageData(Path.Combine(folder, "page" + ++pages + ".bmp"));
+                // The host hands over a char buffer (the path in the system code page, NUL-ended)
+                // that arrives as a UTF-16 string; Ntd_GetImageData takes its bytes back.
+                string path = Path.Combine(folder, "page" + ++pages + ".bmp");
+                ui.Ntd_GetImageData(Encoding.Unicode.GetString(Encoding.Default.GetBytes(path + "\0\0")));
                 do
                 {
                     if (GetMessage(out msg, IntPtr.Zero, 0, 0) == 0)

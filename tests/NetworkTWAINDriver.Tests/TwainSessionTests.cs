@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using NetworkTWAINDriver.Classes;
@@ -82,7 +83,7 @@ namespace NetworkTWAINDriver.Tests
             var thread = new Thread(() => { try { end = Run(folder, docs); } catch (Exception e) { error = e; } });
             thread.IsBackground = true;
             thread.Start();
-            bool ended = thread.Join(120000);
+            bool ended = thread.Join(60000);
             foreach (var s in saved)
             {
                 SetConfig.Save(s.Item1, s.Item2, s.Item3);
@@ -132,7 +133,9 @@ namespace NetworkTWAINDriver.Tests
                     int end = 2;
                     for (int page = 1; end == 2; page++)
                     {
-                        Assert.Equal(1, ui.Ntd_GetImageData(Path.Combine(folder, "page" + page + ".bmp")));
+                        // The path goes as the host's char buffer (system code page, NUL-ended) read as UTF-16.
+                        string path = Path.Combine(folder, "page" + page + ".bmp") + "\0\0";
+                        Assert.Equal(1, ui.Ntd_GetImageData(Encoding.Unicode.GetString(Encoding.Default.GetBytes(path))));
                         MSG msg = Next();
                         Assert.Equal((uint)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE, msg.message);
                         end = msg.wParam.ToInt32();

@@ -17,28 +17,13 @@ namespace NetworkTWAINDriver
         public AttentionOnSelectDocumentsDialog()
         {
             Text = GetName("title_title");
-            Label message = new Label();
-            message.Location = new Point(16, 16);
-            message.Size = new Size(380, 60);
-            message.Text = GetName("message_text");
-            Controls.Add(message);
+            AddLabel(16, 16, 380, 60, GetName("message_text"));
             notAgain.Location = new Point(16, 80);
             notAgain.Size = new Size(380, 20);
             notAgain.Text = GetName("notview_check");
             Controls.Add(notAgain);
-            Button ok = new Button();
-            ok.Location = new Point(296, 108);
-            ok.Size = new Size(100, 26);
-            ok.Text = GetName("ok_button");
-            ok.Click += new EventHandler(Ok_Click);
-            Controls.Add(ok);
-            AcceptButton = ok;
-            ClientSize = new Size(412, 145);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            AcceptButton = AddButton(296, 108, 100, GetName("ok_button"), new EventHandler(Ok_Click));
+            SetDialogLayout(412, 145);
         }
 
         private static string GetName(string key)

@@ -25,47 +25,23 @@ namespace NetworkTWAINDriver
         public InputPasswordDialog(string device, string box)
         {
             Text = GetName("title_title");
-            AddLabel(16, 380, GetName("device_lable") + device);
-            AddLabel(40, 380, GetName("box_lable") + box);
-            AddLabel(70, 120, GetName("password_lable"));
+            AddLabel(16, 16, 380, 20, GetName("device_lable") + device);
+            AddLabel(16, 40, 380, 20, GetName("box_lable") + box);
+            AddLabel(16, 70, 120, 20, GetName("password_lable"));
             passwordBox.Location = new Point(140, 67);
             passwordBox.Size = new Size(250, 20);
             passwordBox.PasswordChar = '*';
             Controls.Add(passwordBox);
-            Button ok = new Button();
-            ok.Location = new Point(180, 104);
-            ok.Size = new Size(100, 26);
-            ok.Text = GetName("ok_button");
-            ok.Click += new EventHandler(Ok_Click);
-            Controls.Add(ok);
-            Button cancel = new Button();
-            cancel.Location = new Point(290, 104);
-            cancel.Size = new Size(100, 26);
-            cancel.Text = GetName("cancel_button");
+            AcceptButton = AddButton(180, 104, 100, GetName("ok_button"), new EventHandler(Ok_Click));
+            Button cancel = AddButton(290, 104, 100, GetName("cancel_button"), null);
             cancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(cancel);
-            AcceptButton = ok;
             CancelButton = cancel;
-            ClientSize = new Size(412, 145);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            SetDialogLayout(412, 145);
         }
 
         private static string GetName(string key)
         {
             return NameConfig.GetSetting(NameSections.EntryPassword, key);
-        }
-
-        private void AddLabel(int y, int width, string text)
-        {
-            Label label = new Label();
-            label.Location = new Point(16, y);
-            label.Size = new Size(width, 20);
-            label.Text = text;
-            Controls.Add(label);
         }
 
         private void Ok_Click(object sender, EventArgs e)

@@ -179,6 +179,8 @@ namespace NetworkTWAINDriver
                 case (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_GETIMAGEDATA:
                 case (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_TERMINATEIMAGEDATA:
                     LogUtil.PutInfoLog("[MainMenu]TWAIN MSG " + m.Msg + " wParam=" + m.WParam);
+                    // The screen may start background work (Mono: see UIThreadContext).
+                    UIThreadContext.Install();
                     if (currentPage != null)
                     {
                         currentPage.TWAINGetTWAINMessage((TWAINMessage.TWAIN_WM_MESSAGE)m.Msg, new object[] { m.WParam, m.LParam });

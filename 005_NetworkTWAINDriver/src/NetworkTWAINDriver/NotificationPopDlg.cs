@@ -3,7 +3,6 @@
  * again, to go back, or to stop.
  */
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using NetworkTWAINDriver.Classes.Cfg;
 using NetworkTWAINDriver.Classes.Codes;
@@ -35,35 +34,21 @@ namespace NetworkTWAINDriver
 
         private NotificationPopDlg(string messageKey, string returnKey)
         {
-            Label message = new Label();
-            message.Location = new Point(16, 16);
-            message.Size = new Size(380, 60);
-            message.Text = NameConfig.GetSetting(NameSections.ErrDialog, messageKey);
-            Controls.Add(message);
+            AddLabel(16, 16, 380, 60, NameConfig.GetSetting(NameSections.ErrDialog, messageKey));
             AddButton(24, "retry_button", NotifiDialogResult.Retry);
             AddButton(148, returnKey, NotifiDialogResult.Return);
             AddButton(272, "cancel_button", NotifiDialogResult.Cancel);
             Text = NameConfig.GetSetting(NameSections.ErrDialog, "errdlg_title");
-            ClientSize = new Size(412, 125);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            SetDialogLayout(412, 125);
         }
 
         private void AddButton(int x, string textKey, NotifiDialogResult result)
         {
-            Button button = new Button();
-            button.Location = new Point(x, 86);
-            button.Size = new Size(116, 26);
-            button.Text = NameConfig.GetSetting(NameSections.ErrDialog, textKey);
-            button.Click += delegate
+            AddButton(x, 86, 116, NameConfig.GetSetting(NameSections.ErrDialog, textKey), delegate
             {
                 notifiDialogResult = result;
                 Close();
-            };
-            Controls.Add(button);
+            });
         }
     }
 }

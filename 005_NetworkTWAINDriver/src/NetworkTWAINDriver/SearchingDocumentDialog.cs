@@ -261,14 +261,15 @@ namespace NetworkTWAINDriver
                         dl1.totalNum = dl[loop].totalNum;
                         dl1.boxid = dl[loop].boxid;
 
-                        // The merged array is sized from the totalNum of the first fetched batch.
+                        // The merged array is sized from the totalNum of the first fetched batch,
+                        // at most dl_maxinfo: no more are fetched.
                         if (dl1.results == null)
                         {
                             if (dl1.totalNum < 0)
                             {
                                 throw new Exception();
                             }
-                            dl1.results = new NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.Document[dl1.totalNum];
+                            dl1.results = new NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.Document[Math.Min(dl1.totalNum, dl_maxinfo)];
                         }
                         if (dl[loop].results == null)
                         {

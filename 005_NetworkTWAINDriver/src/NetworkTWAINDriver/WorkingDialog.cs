@@ -9,6 +9,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using NetworkTWAINDriver.Classes;
 using NetworkTWAINDriver.Classes.Cfg;
 using NetworkTWAINDriver.Classes.Codes;
 
@@ -30,7 +31,11 @@ namespace NetworkTWAINDriver
         /// <summary>Set when timer1 ran out: the sleeping device is given up.</summary>
         protected bool timer_tick = false;
         protected bool Is_Cancel = false;
-        protected WORKINGDIALOG_RESULT daialogResult = WORKINGDIALOG_RESULT.RESULT_ERROR;
+        /// <summary>
+        /// Starts as RESULT_NOERROR: the reading dialog keeps a document it has just downloaded
+        /// under TWAIN only while the result is RESULT_NOERROR.
+        /// </summary>
+        protected WORKINGDIALOG_RESULT daialogResult = WORKINGDIALOG_RESULT.RESULT_NOERROR;
 
         public WORKINGDIALOG_RESULT WorkingDlgResult
         {
@@ -148,13 +153,43 @@ namespace NetworkTWAINDriver
             CfgGetName();
         }
 
-        /// <summary>Shown is raised once per form, so every showing starts the work from here.</summary>
+        /// <summary>
+        /// Shown is raised once per form, so every showing starts the work from here. Mono keeps
+        /// what a BeginInvoke'd call throws to itself, so an error of the start is handed on as
+        /// the UI thread's unhandled exception, as a Shown handler's would be.
+        /// </summary>
         private void WorkingDialog_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible)
             {
-                BeginInvoke(new EventHandler(WorkingDialog_Shown), this, EventArgs.Empty);
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    try
+                    {
+                        // The work reports back to this dialog's thread (Mono: see UIThreadContext).
+                        UIThreadContext.Install();
+                        WorkingDialog_Shown(this, EventArgs.Empty);
+                    }
+                    catch (Exception ex)
+                    {
+                        Application.OnThreadException(ex);
+                    }
+                }));
             }
+        }
+
+        /// <summary>
+        /// Mono gives the windows a modal dialog disabled back only in OnFormClosed, which a dialog
+        /// disposed while shown never reaches (the reading dialog at the end of a TWAIN transfer,
+        /// whose close is refused): it is raised here.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Modal)
+            {
+                OnFormClosed(new FormClosedEventArgs(CloseReason.None));
+            }
+            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -183,16 +218,11 @@ namespace NetworkTWAINDriver
             this.button1.Location = new Point(300, 104);
             this.button1.Size = new Size(100, 26);
             this.button1.Click += new EventHandler(this.button1_Click);
-            this.ClientSize = new Size(412, 145);
             this.Controls.Add(this.pictureBox1);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.progressBar1);
             this.Controls.Add(this.button1);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.SetDialogLayout(412, 145);
             this.Load += new EventHandler(this.WorkingDialog_Load);
             this.VisibleChanged += new EventHandler(this.WorkingDialog_VisibleChanged);
             this.FormClosing += new FormClosingEventHandler(this.WorkingDialog_FormClosing);
