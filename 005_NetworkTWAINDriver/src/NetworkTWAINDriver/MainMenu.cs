@@ -129,7 +129,10 @@ namespace NetworkTWAINDriver
             {
                 bounds = bounds.IsEmpty ? control.Bounds : Rectangle.Union(bounds, control.Bounds);
             }
+            // The window keeps its centre (under TWAIN it was placed over the application's window).
+            Point centre = new Point(Left + Width / 2, Top + Height / 2);
             ClientSize = new Size(bounds.Right + bounds.Left + 4, bounds.Bottom + bounds.Left + 4);
+            Location = new Point(centre.X - Width / 2, centre.Y - Height / 2);
             page.Dock = DockStyle.Fill;
             Controls.Add(page);
             toolTip1.RemoveAll();
