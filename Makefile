@@ -15,7 +15,7 @@ $(OUT)/lib%.so: stubs/native/%.c $(wildcard stubs/native/*.h)
 	gcc -shared -fPIC -O2 -Wall -o $@ $< $(LIBS_$*) -lpthread
 
 test: build
-	cd $(OUT) && XDG_CONFIG_HOME=$$(mktemp -d) mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.dll -noshadow -parallel none
+	cd $(OUT) && XDG_CONFIG_HOME=$$(mktemp -d) mono $(PKGS)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe NetworkTWAINDriver.Tests.exe -noshadow -parallel none
 
 # The program with the device stand-in (on a copy of its sample folder: deletes are real).
 DEVICE = rm -rf /tmp/ntd-device && cp -r stubs/device/sample /tmp/ntd-device && \

@@ -91,7 +91,10 @@ namespace NetworkTWAINDriver.Tests
             Assert.Equal(1, cu.CompIpAddrv4("10.0.0.10", "9.255.255.255"));
             Assert.Equal(0, cu.CompIpAddrv4("10.0.0.2", "10.0.0.2"));
             Assert.Equal(0, cu.CompIpAddr("::1", "0:0::1"));
-            Assert.True(cu.CompIpAddr("10.0.0.1", "10.0.0.2") < 0);
+            // CompIpAddr compares the addresses, not their text.
+            Assert.Equal(-1, cu.CompIpAddr("10.2.0.9", "10.2.0.10"));
+            Assert.Equal(1, cu.CompIpAddr("10.2.0.200", "10.2.0.30"));
+            Assert.Equal(-1, cu.CompIpAddr("2001:db8::ff", "2001:db8::1:0"));
         }
 
         [Fact]

@@ -59,12 +59,16 @@ namespace NetworkTWAINDriver.Tests
                 var del = new DeleteDoc();
                 del.boxid = 2;
                 del.password = "1234";
+                // A non-ASCII name goes to the Shift_JIS device and comes back in the result.
+                string path = Path.Combine(device.Folder, "2_Private", "見積書.pdf");
+                File.Copy(Path.Combine(device.Folder, "2_Private", "private.pdf"), path);
                 var docs = new DocParam();
-                docs.docname = "private.pdf";
+                docs.docname = "見積書.pdf";
                 del.docs = docs;
                 DocumentResult result = new ImageBoxClient("127.0.0.1", device.Port, false).deleteDocument(new ClientInfo(), del);
                 Assert.Equal(0, result.statusCode);
-                Assert.False(File.Exists(Path.Combine(device.Folder, "2_Private", "private.pdf")));
+                Assert.Equal("見積書.pdf", result.docs.docname);
+                Assert.False(File.Exists(path));
             }
         }
 

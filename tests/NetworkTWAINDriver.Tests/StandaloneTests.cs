@@ -75,8 +75,27 @@ namespace NetworkTWAINDriver.Tests
                 window.Close();
 
                 CabinetData.Instance().ClearData();
-                DataGridView boxes = Show<SelectBoxUserControl>(Start());
+                window = Start();
+                DataGridView boxes = Show<SelectBoxUserControl>(window);
                 Assert.Equal(new[] { "Private --", "Scans 2" }, boxes.Rows.Cast<DataGridViewRow>().Select(r => Row(r)[0] + " " + Row(r)[1]).OrderBy(s => s, StringComparer.Ordinal));
+
+                // J4: OK on the password box asks for its password, naming that box.
+                boxes.Rows.Cast<DataGridViewRow>().First(r => Row(r)[0] == "Private").Selected = true;
+                string prompt = null;
+                using (var timer = new System.Windows.Forms.Timer())
+                {
+                    timer.Tick += delegate
+                    {
+                        foreach (InputPasswordDialog ask in Application.OpenForms.OfType<InputPasswordDialog>().ToArray())
+                        {
+                            prompt = string.Join("|", ask.Controls.OfType<Label>().Select(l => l.Text));
+                            ask.Close();
+                        }
+                    };
+                    timer.Start();
+                    Bounded(() => ((Button)window.Controls.Find("ObjectionButton5", true)[0]).PerformClick());
+                }
+                Assert.Contains("|Box: Private|", prompt);
             }
         }
 

@@ -486,7 +486,13 @@ namespace NetworkCommonUtility.Class {
       IPAddress.TryParse(startAddrStr, out startAddr);
       IPAddress.TryParse(endAddrStr, out endAddr);
 
-      return String.Compare(startAddr.ToString(), endAddr.ToString());
+      byte[] startBytes = startAddr.GetAddressBytes();
+      byte[] endBytes = endAddr.GetAddressBytes();
+      int resultComp = startBytes.Length.CompareTo(endBytes.Length);
+      for (int index = 0; resultComp == 0 && index < startBytes.Length; index++) {
+        resultComp = Math.Sign(startBytes[index].CompareTo(endBytes[index]));
+      }
+      return resultComp;
     }
 
     /// <summary>

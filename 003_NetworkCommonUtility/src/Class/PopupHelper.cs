@@ -131,7 +131,7 @@ namespace NetworkCommonUtility.Class{
 				// The block is sized to the marshaled structure and is freed in finally, even when
 				// the native call throws.
 				pPopup = Marshal.AllocCoTaskMem(Marshal.SizeOf(popup));
-				Marshal.StructureToPtr(popup, pPopup, true);
+				Marshal.StructureToPtr(popup, pPopup, false);
 
 				// helpFile is passed as zero-terminated bytes in the system default code page, and
 				// that page's code also decides which entry point is called.

@@ -102,7 +102,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
 
         public string docname {
             get {
-                return System.Text.Encoding.Unicode.GetString(docprm.docname);
+                return NetworkTWAINWebServerClient.WebClientUtil.EncodingByteString(encodingCode, docprm.docname);
             }
             set {
                 docprm.docname = NetworkTWAINWebServerClient.WebClientUtil.EncodingString(encodingCode, value);

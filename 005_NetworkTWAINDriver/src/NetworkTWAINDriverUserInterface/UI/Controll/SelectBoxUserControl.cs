@@ -167,7 +167,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                         LogUtil.PutInfoLog("[ImageBoxList]View Pass Screen");
                         // The password dialog decides the next screen itself through
                         // InputDialogResult; a cancel leaves nextDlgId at NTD02.
-                        NetworkTWAINDriver.InputPasswordDialog frmInput = new NetworkTWAINDriver.InputPasswordDialog(Device, Box);
+                        NetworkTWAINDriver.InputPasswordDialog frmInput = new NetworkTWAINDriver.InputPasswordDialog(Device, selectBox.boxname);
                         frmInput.ShowDialog(this.ParentForm);
                         if (frmInput.DialogResult == DialogResult.OK)
                         {
