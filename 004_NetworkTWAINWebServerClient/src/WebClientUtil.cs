@@ -2,11 +2,12 @@ namespace NetworkTWAINWebServerClient
 {
     public class WebClientUtil
     {
+        /// <summary>The device's character set: the code the name wrappers pass unless set otherwise.</summary>
         public static int EncodValue;
         public static string EncodingByteString(int Encod, byte[] str)
         {
             string encod = "";
-            switch (EncodValue)
+            switch (Encod)
             {
                 case 10:
                     encod = "ISO_8859-7";
@@ -42,7 +43,7 @@ namespace NetworkTWAINWebServerClient
         public static byte[] EncodingString(int Encod, string str)
         {
             string encod = "";
-            switch (EncodValue)
+            switch (Encod)
             {
                 case 10:
                     encod = "ISO_8859-7";

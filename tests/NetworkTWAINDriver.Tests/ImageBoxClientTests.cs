@@ -73,6 +73,22 @@ namespace NetworkTWAINDriver.Tests
         }
 
         [Fact]
+        public void SslClientRefusesACertificateThatFailsItsChecks()
+        {
+            try
+            {
+                new ImageBoxClient("127.0.0.1", 443, true, 5000);
+                var check = System.Net.ServicePointManager.ServerCertificateValidationCallback;
+                Assert.False(check(null, null, null, System.Net.Security.SslPolicyErrors.RemoteCertificateChainErrors));
+                Assert.True(check(null, null, null, System.Net.Security.SslPolicyErrors.None));
+            }
+            finally
+            {
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+            }
+        }
+
+        [Fact]
         public void WrongPasswordIsRefused()
         {
             using (var device = new DeviceStandIn())

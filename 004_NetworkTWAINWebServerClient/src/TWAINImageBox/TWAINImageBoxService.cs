@@ -710,7 +710,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         /// <summary>
         /// 文字コードタイプ
         /// </summary>
-        private int encodingCode = (int)TIB_CHARACTER_SET.TIB_CHARACTER_SJIS;
+        private int encodingCode = WebClientUtil.EncodValue;
         public int EncodingCode
         {
             get { return encodingCode; }

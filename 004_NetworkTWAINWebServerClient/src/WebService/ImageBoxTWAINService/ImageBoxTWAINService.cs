@@ -71,7 +71,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
 
     public class DocParam {
         private NetworkTWAINWebServerClient.TWAINImageBox.DocParam docprm;
-        private int encodingCode = 17;
+        private int encodingCode = NetworkTWAINWebServerClient.WebClientUtil.EncodValue;
 
         public int EncodingCode
         {
@@ -117,7 +117,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
 
     public class DeleteDoc {
         private NetworkTWAINWebServerClient.TWAINImageBox.DeleteDoc deldoc;
-        private int encodingCode = 17;
+        private int encodingCode = NetworkTWAINWebServerClient.WebClientUtil.EncodValue;
 
         public int EncodingCode
         {
@@ -190,9 +190,10 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         [System.Runtime.InteropServices.DllImport("CRYPT32", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
         public static extern bool CertCloseStore(IntPtr storeProvider, int flags);
 
+        // Only a certificate that passes the standard checks (chain and host name) is accepted.
         private bool OnRemoteCertificateValidationCallback(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
-            return true;
+            return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
 
         public ImageBoxClient(String IPAddress, int Portno, bool Ssl)
@@ -274,7 +275,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
                 encodingCode = value;
             }
         }
-        private int encodingCode = 17;
+        private int encodingCode = NetworkTWAINWebServerClient.WebClientUtil.EncodValue;
 
 
         public ImageBox(){}
@@ -334,7 +335,9 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         {
             StatusCode = dr.statusCode;
             BoxId      = dr.boxid;
-            Docs       = new DocParam(dr.docs);
+            if (dr.docs != null) {
+                Docs   = new DocParam(dr.docs);
+            }
         }
 
         public int statusCode {
