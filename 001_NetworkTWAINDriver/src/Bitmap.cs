@@ -179,13 +179,17 @@ namespace NetworkTWAINDriver
                     ////---------------------
                     UInt32 ret = 0;
                     IntPtr sp = new IntPtr(null);
+                    using (FileStream fileStream = new FileStream(dstFile, FileMode.Create))
                     {
                         // FileMode.Create replaces any existing destination. The header goes
                         // through the stream, and reading SafeFileHandle flushes it first, so the
-                        // DIB written to the raw handle follows it.
-                        FileStream fileStream = new FileStream(dstFile, FileMode.Create);
+                        // DIB written to the raw handle follows it. A DIB not written in full
+                        // throws, and the stream is closed on every path.
                         fileStream.Write(H, 0, H.Length);    //ﾌｧｲﾙﾍｯﾀﾞ 
-                        WriteFile(fileStream.SafeFileHandle.DangerousGetHandle(),srcMem, (uint)dibSize,out ret,sp);
+                        if (!WriteFile(fileStream.SafeFileHandle.DangerousGetHandle(),srcMem, (uint)dibSize,out ret,sp) || ret != (uint)dibSize)
+                        {
+                            throw new IOException("Bitmap data not written");
+                        }
                         fileStream.Close();
                     }
                 }
@@ -205,10 +209,13 @@ namespace NetworkTWAINDriver
                 try
                 {
                     //ﾌｧｲﾙ-読込み
-                    FileStream fileStream = new FileStream(srcFile, FileMode.Open);
-                    byte[] H = new byte[fileStream.Length];
-                    fileStream.Read(H, 0, (int)fileStream.Length);
-                    fileStream.Close();
+                    byte[] H;
+                    using (FileStream fileStream = new FileStream(srcFile, FileMode.Open))
+                    {
+                        H = new byte[fileStream.Length];
+                        fileStream.Read(H, 0, (int)fileStream.Length);
+                        fileStream.Close();
+                    }
                     // The bytes are read below through an info-header pointer, so files shorter
                     // than 40 bytes throw before that read.
                     if (H.Length < sizeof(BITMAPINFOHEADER))
@@ -226,7 +233,8 @@ namespace NetworkTWAINDriver
                         {
                             throw new InvalidDataException("Invalid bitmap width");
                         }
-                        imgSize = checked(pif->biWidth * 3);
+                        // Row bytes before padding follow the bit depth: (bits per row + 7) / 8.
+                        imgSize = checked((pif->biWidth * pif->biBitCount + 7) / 8);
                         ///* 画像メモリを4Byte境界に補正 */
                         imgSize = checked(((imgSize+3) / 4) * 4);
                         ///* 画像データ数取得 */
@@ -266,8 +274,8 @@ namespace NetworkTWAINDriver
                     ////---------------------
                     //// ﾌｧｲﾙ、Bitmapﾌｧｲﾙｵｰﾌﾟﾝ
                     ////---------------------
+                    using (FileStream fileStram = new FileStream(dstFile, FileMode.Create))
                     {
-                        FileStream fileStram = new FileStream(dstFile, FileMode.Create);
                         fileStram.Write(FH, 0, FH.Length);    //ﾌｧｲﾙﾍｯﾀﾞ
                         // The source bytes follow the file header unchanged, so the output is the
                         // input file plus 14 bytes.

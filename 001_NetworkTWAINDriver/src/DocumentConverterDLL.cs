@@ -114,10 +114,15 @@ namespace NetworkTWAINDriver
                 UInt32 PageNum = 0;
                 byte[] src_bytes = Encoding.Default.GetBytes(srcFile + "\0");
                 // A file is opened only when no handle is held, so a second FileOpen without
-                // FileClose keeps the first file.
+                // FileClose keeps the first file. A file that cannot be opened throws with the
+                // library's code, as the constructor does.
                 if (this.hFileHandle == (System.IntPtr)0)
                 {
-                    DVAPI_FioOpenFile(src_bytes, ref this.hFileHandle,ref PageNum);
+                    UInt32 ret = DVAPI_FioOpenFile(src_bytes, ref this.hFileHandle,ref PageNum);
+                    if (ret != (UInt32)DOCMENT_ERROR_ID.ID_NO_ERROR)
+                    {
+                        throw (new Exception("ファイルオープン失敗:" + ret.ToString()));
+                    }
                 }
             }
             //---------------------------------------------------
