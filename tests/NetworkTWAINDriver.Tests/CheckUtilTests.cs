@@ -95,6 +95,8 @@ namespace NetworkTWAINDriver.Tests
             Assert.Equal(-1, cu.CompIpAddr("10.2.0.9", "10.2.0.10"));
             Assert.Equal(1, cu.CompIpAddr("10.2.0.200", "10.2.0.30"));
             Assert.Equal(-1, cu.CompIpAddr("2001:db8::ff", "2001:db8::1:0"));
+            // Text that does not parse counts as 0.0.0.0.
+            Assert.Equal(-1, cu.CompIpAddr("no address", "10.0.0.1"));
         }
 
         [Fact]
@@ -121,17 +123,23 @@ namespace NetworkTWAINDriver.Tests
         public void CheckPortReportsListeningPort()
         {
             TcpListener used = new TcpListener(IPAddress.Loopback, 0);
+            TcpListener any = new TcpListener(IPAddress.Any, 0);
             used.Start();
+            any.Start();
             try
             {
                 int port = ((IPEndPoint)used.LocalEndpoint).Port;
                 Assert.Equal(new List<int> { port }, cu.CheckPort("127.0.0.1", new List<int> { port }));
                 Assert.Null(cu.CheckPort("127.0.0.2", new List<int> { port }));
                 Assert.Contains(port, cu.CheckPort(new List<int> { port }));
+                // A listener on every address holds the port on each of them.
+                int anyPort = ((IPEndPoint)any.LocalEndpoint).Port;
+                Assert.Equal(new List<int> { anyPort }, cu.CheckPort("127.0.0.2", new List<int> { anyPort }));
             }
             finally
             {
                 used.Stop();
+                any.Stop();
             }
         }
     }

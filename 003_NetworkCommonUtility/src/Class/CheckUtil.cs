@@ -483,8 +483,9 @@ namespace NetworkCommonUtility.Class {
     public int CompIpAddr(String startAddrStr, String endAddrStr) {
       IPAddress startAddr = new IPAddress(0);
       IPAddress endAddr = new IPAddress(0);
-      IPAddress.TryParse(startAddrStr, out startAddr);
-      IPAddress.TryParse(endAddrStr, out endAddr);
+      // Text that does not parse counts as 0.0.0.0.
+      if (!IPAddress.TryParse(startAddrStr, out startAddr)) startAddr = new IPAddress(0);
+      if (!IPAddress.TryParse(endAddrStr, out endAddr)) endAddr = new IPAddress(0);
 
       byte[] startBytes = startAddr.GetAddressBytes();
       byte[] endBytes = endAddr.GetAddressBytes();
@@ -558,10 +559,11 @@ namespace NetworkCommonUtility.Class {
         return false;
       }
 
-      // The IPv4 check works on the original strings, while the IPv6 check also gets the parsed
-      // addresses for their type tests.
+      // The IPv4 check works on the parsed addresses' dotted text (a short form such as "10.1"
+      // becomes "10.0.0.1"), while the IPv6 check also gets the parsed addresses for their type
+      // tests.
       if (startAddr.AddressFamily == AddressFamily.InterNetwork){
-        return checkAddrCountV4(count, startAddrStr, endAddrStr);
+        return checkAddrCountV4(count, startAddr.ToString(), endAddr.ToString());
       } else if (startAddr.AddressFamily == AddressFamily.InterNetworkV6) {
         return checkAddrCountV6(count, startAddr, endAddr, startAddrStr, endAddrStr);
       }
@@ -614,10 +616,10 @@ namespace NetworkCommonUtility.Class {
         return (Math.Abs(endAddrValue4 - startAddrValue4) < count);
       }else if (startAddrValue3 > endAddrValue3) {
         // 最後のアドレス計算
-        return (startAddrValue4 - endAddrValue4 + (Math.Abs(endAddrValue3 - startAddrValue3) * 255) < count);
+        return (startAddrValue4 - endAddrValue4 + (Math.Abs(endAddrValue3 - startAddrValue3) * 256) < count);
       } else if (startAddrValue3 < endAddrValue3) {
         // 最後のアドレス計算
-        return (endAddrValue4 - startAddrValue4 + (Math.Abs(endAddrValue3 - startAddrValue3) * 255) < count);
+        return (endAddrValue4 - startAddrValue4 + (Math.Abs(endAddrValue3 - startAddrValue3) * 256) < count);
       }
       return false;
     }
@@ -718,10 +720,10 @@ namespace NetworkCommonUtility.Class {
       IPGlobalProperties ipGlobal = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
 
       // Only active TCP listeners are scanned. When isIpCheck is set, a listener counts only if
-      // its address text equals checkAddr exactly.
+      // its address text equals checkAddr exactly or it listens on every address.
       IPEndPoint[] ipInfoArry = ipGlobal.GetActiveTcpListeners();
       foreach (IPEndPoint ipInfo in ipInfoArry) {
-        if (isIpCheck && checkAddr != ipInfo.Address.ToString()) {
+        if (isIpCheck && checkAddr != ipInfo.Address.ToString() && !IPAddress.Any.Equals(ipInfo.Address)) {
           continue;
         }
         foreach (int portNo in portNos) {
@@ -844,8 +846,9 @@ namespace NetworkCommonUtility.Class {
               owner = (MIB_TCP6ROW_OWNER_PID)Marshal.PtrToStructure(rowPtr, typeof(MIB_TCP6ROW_OWNER_PID));
 
               // When filtering, a row must match the full address text, including any scope
-              // suffix, or it is skipped before its port is read.
-              if (isIpCheck && convertStructToIPv6Str(owner.LocalAddr, owner.dwLocalScopeId) != checkAddr) {
+              // suffix, or listen on every address, or it is skipped before its port is read.
+              if (isIpCheck && convertStructToIPv6Str(owner.LocalAddr, owner.dwLocalScopeId) != checkAddr
+                  && !IPAddress.IPv6Any.Equals(new IPAddress(owner.LocalAddr))) {
                 continue;
               }
 

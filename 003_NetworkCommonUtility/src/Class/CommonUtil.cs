@@ -65,11 +65,13 @@ namespace NetworkCommonUtility.Class {
           StringBuilder tmpSb = new StringBuilder();
           for (int index = chars.Length - 1; index > -1; index--) {
             if (chars[index] == '(') {
-              String valStr = checkFNameWE.Replace(fNameWE + "(", "").Replace(")", "");
+              String valStr = checkFNameWE.Replace(checkFNameWE.Substring(0, index) + "(", "").Replace(")", "");
               // 数値以外だったら1のまま
               int parsedIx;
               if (Int32.TryParse(valStr, out parsedIx)) {
+                // "report(3)" goes on from 3 with the base name "report".
                 ix = parsedIx;
+                fNameWE = checkFNameWE.Substring(0, index);
               }
               break;
             }
@@ -98,14 +100,17 @@ namespace NetworkCommonUtility.Class {
         // フォルダが存在しない場合は1つずつフォルダを作成
         string[] foldNameAry = chkDir.Split(Path.DirectorySeparatorChar);
         StringBuilder tmpDirPath = new StringBuilder();
+        // Every piece but the first follows a separator, so the empty pieces of a root ("/tmp",
+        // "\\server\share") are kept; folders inside the root alone are created.
+        int rootLength = Path.GetPathRoot(chkDir).Length;
+        int pieceIndex = 0;
         foreach (String foldName in foldNameAry) {
-          // An absolute path ("/tmp/a") splits into an empty first segment: the root.
-          if (tmpDirPath.Length > 0 || foldName != foldNameAry[0]) {
+          if (pieceIndex++ > 0) {
             tmpDirPath.Append(Path.DirectorySeparatorChar);
           }
 
           tmpDirPath.Append(foldName);
-          if (tmpDirPath.Length > 0 && !Directory.Exists(tmpDirPath.ToString())) {
+          if (tmpDirPath.Length > rootLength && !Directory.Exists(tmpDirPath.ToString())) {
             Directory.CreateDirectory(tmpDirPath.ToString());
           }
         }

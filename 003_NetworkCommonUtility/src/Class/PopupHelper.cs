@@ -152,6 +152,10 @@ namespace NetworkCommonUtility.Class{
 				}
 			}
 			finally{
+				// The strings marshaled into the block are released before the block itself.
+				if( pPopup != IntPtr.Zero ){
+					Marshal.DestroyStructure(pPopup, typeof(HH_POPUP));
+				}
 				Marshal.FreeCoTaskMem(pPopup);
 				popup = null;
 			}
