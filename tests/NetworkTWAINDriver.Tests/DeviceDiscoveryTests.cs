@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using NetworkCommonUtility.Class.Codes;
 using NetworkCommonUtility.Device;
+using NetworkTWAINDriver.Classes;
 using Xunit;
 using Inf = NetworkCommonUtility.Device.DeviceUtil.MONAPI_DiscoveryInf;
 using Result = NetworkCommonUtility.Device.DeviceUtil.MONAPI_DiscoveryResult;
@@ -60,6 +61,32 @@ namespace NetworkTWAINDriver.Tests
             Assert.True(dev.IsNwTwainSsl);
             Assert.Equal(8443, dev.NwTwainPortNo);
             Assert.Equal(0x0011223344ffL, dev.MacAddress);
+        }
+
+        // J2, J14: DeviceInfo's searches run without a worker too (a worker of an earlier search
+        // is not used), and the system list searches into itself when nothing was copied to it.
+        [Fact]
+        public void DeviceInfoSearchesWithoutAWorkerAndFillsTheSystemList()
+        {
+            string oldPort = Environment.GetEnvironmentVariable("NTD_DISCOVERY_PORT");
+            using (var device = new DeviceStandIn())
+            {
+                Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", device.DiscoveryPort.ToString());
+                try
+                {
+                    DeviceInfo.SearchDevice();
+                    Assert.Equal("Scanner stand-in", Assert.Single(DeviceInfo.List).DeviceNm);
+                    DeviceInfo.Clear();
+                    DeviceInfo.InitSysDevice();
+                    Assert.Equal("Scanner stand-in", Assert.Single(DeviceInfo.SysList).DeviceNm);
+                    Assert.Null(DeviceInfo.List);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("NTD_DISCOVERY_PORT", oldPort);
+                    DeviceInfo.SysClear();
+                }
+            }
         }
     }
 }

@@ -33,7 +33,7 @@ namespace NetworkTWAINDriver.Tests
             {
                 saved.Add(Tuple.Create(SetSections.ConnectInfo, key, SetConfig.GetSetting(SetSections.ConnectInfo, key)));
             }
-            foreach (string key in new[] { "skip_devicelist", "skip_boxlist" })
+            foreach (string key in new[] { "skip_devicelist", "skip_boxlist", "readfile_delete", "lastopen_directry" })
             {
                 saved.Add(Tuple.Create(SetSections.Environment, key, SetConfig.GetSetting(SetSections.Environment, key)));
             }
@@ -114,13 +114,7 @@ namespace NetworkTWAINDriver.Tests
                     File.SetLastWriteTime(file, new DateTime(2001, 1, 1).AddMinutes(i));
                     names.Add(Path.GetFileName(file));
                 }
-                SetConfig.Save(SetSections.ConnectInfo, "device_ipaddress", "127.0.0.1");
-                SetConfig.Save(SetSections.ConnectInfo, "device_port", device.Port.ToString());
-                SetConfig.Save(SetSections.ConnectInfo, "device_protcol", "0");
-                SetConfig.Save(SetSections.ConnectInfo, "box_id", "1");
-                SetConfig.Save(SetSections.ConnectInfo, "box_pass", "0");
-                SetConfig.Save(SetSections.Environment, "skip_devicelist", "1");
-                SetConfig.Save(SetSections.Environment, "skip_boxlist", "1");
+                Connect(device, 1);
                 DataGridView documents = Show<SelectImageUserControl>(Start());
                 Assert.Equal(names.Take(200), documents.Rows.Cast<DataGridViewRow>().Select(r => Row(r)[0]).OrderBy(s => s));
             }
@@ -141,8 +135,9 @@ namespace NetworkTWAINDriver.Tests
                 var evil = new Document();
                 evil.docname = "..\\evil.tif";
                 cabinet.DocumentListCabinet.results = cabinet.DocumentListCabinet.results.Concat(new[] { evil }).ToArray();
+                evil.docid = "evil";
                 cabinet.LocalFilePath = folder;
-                cabinet.SelectDocid = new[] { "two-pages.tif", "..\\evil.tif" };
+                cabinet.SelectDocid = new[] { cabinet.DocumentListCabinet.results.First(d => d.docname == "two-pages.tif").docid, "evil" };
                 var errors = new List<Exception>();
                 using (var dialog = new ReadingDocumentDialog(0))
                 {
@@ -169,6 +164,61 @@ namespace NetworkTWAINDriver.Tests
             }
         }
 
+        // J6: OK downloads the selected documents, by their ids, into the chosen folder; one gone
+        // from the device stops it (Cancel on the notice), and "delete after reading" takes only
+        // what was downloaded off the device and the list.
+        [Fact]
+        public void OkDownloadsTheSelectionAndDeletesOnlyWhatArrived()
+        {
+            using (var device = new DeviceStandIn(80))
+            {
+                string scans = Path.Combine(device.Folder, "1_Scans");
+                string folder = Path.Combine(device.Folder, "saved");
+                Directory.CreateDirectory(folder);
+                File.Copy(Path.Combine(scans, "one-page.tif"), Path.Combine(scans, "three.tif"));
+                Connect(device, 1);
+                SetConfig.Save(SetSections.Environment, "readfile_delete", "1");
+                SetConfig.Save(SetSections.Environment, "lastopen_directry", folder);
+                MainMenu window = Start();
+                DataGridView documents = Show<SelectImageUserControl>(window);
+                foreach (DataGridViewRow row in documents.Rows)
+                {
+                    row.Selected = Row(row)[0] != "three.tif";
+                }
+                // The documents go in the order SelectDocid takes them: the last selected row first.
+                string first = Row(documents.SelectedRows[documents.SelectedRows.Count - 1])[0];
+                string second = Row(documents.SelectedRows[0])[0];
+                byte[] expected = File.ReadAllBytes(Path.Combine(scans, first));
+                File.Delete(Path.Combine(scans, second));
+                Answering(NameConfig.GetSetting(NameSections.ErrDialog, "cancel_button"), () => Click(window, "ObjectionButton5"));
+
+                Assert.Equal(new[] { first }, Directory.GetFiles(folder).Select(Path.GetFileName));
+                Assert.Equal(expected, File.ReadAllBytes(Path.Combine(folder, first)));
+                Assert.Equal(new[] { "three.tif" }, Directory.GetFiles(scans).Select(Path.GetFileName));
+                Assert.Equal(new[] { second, "three.tif" }.OrderBy(n => n, StringComparer.Ordinal), documents.Rows.Cast<DataGridViewRow>().Select(r => Row(r)[0]).OrderBy(n => n, StringComparer.Ordinal));
+            }
+        }
+
+        // J7: Delete, once confirmed, deletes the selected document, by its id, on the device and
+        // in the list.
+        [Fact]
+        public void DeleteRemovesTheSelectedDocumentOnTheDeviceAndInTheList()
+        {
+            using (var device = new DeviceStandIn())
+            {
+                Connect(device, 1);
+                MainMenu window = Start();
+                DataGridView documents = Show<SelectImageUserControl>(window);
+                foreach (DataGridViewRow row in documents.Rows)
+                {
+                    row.Selected = Row(row)[0] == "one-page.tif";
+                }
+                Answering(null, () => Click(window, "ObjectionButton3"));
+                Assert.Equal(new[] { "two-pages.tif" }, Directory.GetFiles(Path.Combine(device.Folder, "1_Scans")).Select(Path.GetFileName));
+                Assert.Equal(new[] { "two-pages.tif" }, documents.Rows.Cast<DataGridViewRow>().Select(r => Row(r)[0]));
+            }
+        }
+
         // J4, J7: a password box lists only with the right password, which goes with the delete
         // too: the document goes on the device and the box's count follows.
         [Fact]
@@ -181,9 +231,10 @@ namespace NetworkTWAINDriver.Tests
                 Assert.Equal(WORKINGDIALOG_RESULT.RESULT_ERROR, List(device, 2));
                 cabinet.Inputpass = "1234";
                 Assert.Equal(WORKINGDIALOG_RESULT.RESULT_NOERROR, Run(new SearchingDocumentDialog()));
-                Assert.Equal("private.pdf", Assert.Single(cabinet.DocumentListCabinet.results).docname);
+                Document listed = Assert.Single(cabinet.DocumentListCabinet.results);
+                Assert.Equal("private.pdf", listed.docname);
 
-                cabinet.SelectDocid = new[] { "private.pdf" };
+                cabinet.SelectDocid = new[] { listed.docid };
                 Assert.Equal(WORKINGDIALOG_RESULT.RESULT_NOERROR, Run(new DeleteingDocumentDialog(1)));
                 Assert.False(File.Exists(Path.Combine(device.Folder, "2_Private", "private.pdf")));
                 Assert.Equal(0, cabinet.GetImageBox(2).docNum);
@@ -202,6 +253,68 @@ namespace NetworkTWAINDriver.Tests
                 Assert.Equal(WORKINGDIALOG_RESULT.RESULT_ERROR, Run(new SearchingBoxDialog()));
                 Assert.Null(CabinetData.Instance().ImageBoxListCabinet);
             }
+        }
+
+        /// <summary>Points the saved connection at the device and at its box, as the list screens save them.</summary>
+        static void Connect(DeviceStandIn device, int boxid)
+        {
+            SetConfig.Save(SetSections.ConnectInfo, "device_ipaddress", "127.0.0.1");
+            SetConfig.Save(SetSections.ConnectInfo, "device_port", device.Port.ToString());
+            SetConfig.Save(SetSections.ConnectInfo, "device_protcol", "0");
+            SetConfig.Save(SetSections.ConnectInfo, "box_id", boxid.ToString());
+            SetConfig.Save(SetSections.ConnectInfo, "box_pass", "0");
+            SetConfig.Save(SetSections.Environment, "skip_devicelist", "1");
+            SetConfig.Save(SetSections.Environment, "skip_boxlist", "1");
+        }
+
+        static void Click(MainMenu window, string button)
+        {
+            Bounded(() => ((Button)window.Controls.Find(button, true)[0]).PerformClick());
+        }
+
+        /// <summary>
+        /// Runs the step, answering what it asks: the folder dialog with OK, a question with Yes,
+        /// the error notice with the given button. A progress dialog whose start fails is hidden
+        /// (its close would be a cancel), and the failure fails the test.
+        /// </summary>
+        static void Answering(string notice, Action step)
+        {
+            var errors = new List<Exception>();
+            ThreadExceptionEventHandler failed = (sender, e) =>
+            {
+                errors.Add(e.Exception);
+                foreach (WorkingDialog dialog in Application.OpenForms.OfType<WorkingDialog>().ToArray())
+                {
+                    dialog.Hide();
+                }
+            };
+            Application.ThreadException += failed;
+            using (var timer = new System.Windows.Forms.Timer())
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        string answer = form is NotificationPopDlg ? notice
+                            : form.GetType().Name == "DialogForm" ? "OK" : form.GetType().Name == "MessageBoxForm" ? "Yes" : null;
+                        Button button = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == answer);
+                        if (button != null)
+                        {
+                            button.PerformClick();
+                        }
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    Bounded(step);
+                }
+                finally
+                {
+                    Application.ThreadException -= failed;
+                }
+            }
+            Assert.Empty(errors);
         }
 
         /// <summary>The main window, as Program makes it.</summary>

@@ -36,7 +36,7 @@ namespace NetworkTWAINDriver.Tests
             using (var device = new DeviceStandIn(80))
             {
                 string folder = Path.Combine(device.Folder, "pages");
-                Assert.Equal(1, Session(device, folder, "two-pages.tif", "one-page.tif"));
+                Assert.Equal(1, Session(device, () => Run(folder, "two-pages.tif", "one-page.tif")));
                 string[] pages = Directory.GetFiles(folder, "*.bmp");
                 Assert.Equal(3, pages.Length);
                 foreach (string page in pages)
@@ -55,7 +55,38 @@ namespace NetworkTWAINDriver.Tests
             using (var device = new DeviceStandIn(80))
             {
                 File.Copy(Path.Combine(device.Folder, "2_Private", "private.pdf"), Path.Combine(device.Folder, "1_Scans", "private.pdf"));
-                Assert.Equal(-1, Session(device, Path.Combine(device.Folder, "pages"), "private.pdf"));
+                Assert.Equal(-1, Session(device, () => Run(Path.Combine(device.Folder, "pages"), "private.pdf")));
+            }
+        }
+
+        // The person closes the driver's window (Cancel) before the data source ends the session:
+        // Ntd_TerminateUI still returns.
+        [Fact]
+        public void TerminateUIReturnsAfterThePersonClosedTheWindow()
+        {
+            using (var device = new DeviceStandIn())
+            {
+                Assert.Equal(1, Session(device, () =>
+                {
+                    var ui = new NetworkTWAINDriverUI();
+                    using (var app = new Form())
+                    {
+                        Control window = Control.FromHandle(ui.Ntd_StartUI((uint)app.Handle.ToInt64(), true, GetCurrentThreadId()));
+                        Grid(window);
+                        window.Invoke(new MethodInvoker(() => ((Button)window.Controls.Find("ObjectionButton6", true)[0]).PerformClick()));
+                        for (int i = 0; !window.IsDisposed; i++)
+                        {
+                            Assert.True(i < 300, "the window stayed open");
+                            Thread.Sleep(100);
+                        }
+                        int result = 0;
+                        var terminate = new Thread(() => result = ui.Ntd_TerminateUI(0));
+                        terminate.IsBackground = true;
+                        terminate.Start();
+                        Assert.True(terminate.Join(10000), "Ntd_TerminateUI did not return");
+                        return result;
+                    }
+                }));
             }
         }
 
@@ -63,9 +94,8 @@ namespace NetworkTWAINDriver.Tests
         /// Points the settings at the device, then runs the session on a thread of its own (whose
         /// message queue the driver posts to), bounded in time; returns the end code.
         /// </summary>
-        static int Session(DeviceStandIn device, string folder, params string[] docs)
+        static int Session(DeviceStandIn device, Func<int> run)
         {
-            Directory.CreateDirectory(folder);
             var saved = new List<Tuple<SetSections, string, string>>();
             Action<SetSections, string, string> set = (section, key, value) =>
             {
@@ -80,7 +110,7 @@ namespace NetworkTWAINDriver.Tests
             set(SetSections.Environment, "filesmsg_view_setting", "0");
             int end = 0;
             Exception error = null;
-            var thread = new Thread(() => { try { end = Run(folder, docs); } catch (Exception e) { error = e; } });
+            var thread = new Thread(() => { try { end = run(); } catch (Exception e) { error = e; } });
             thread.IsBackground = true;
             thread.Start();
             bool ended = thread.Join(60000);
@@ -93,8 +123,9 @@ namespace NetworkTWAINDriver.Tests
             return end;
         }
 
-        static int Run(string folder, string[] docs)
+        static int Run(string folder, params string[] docs)
         {
+            Directory.CreateDirectory(folder);
             var ui = new NetworkTWAINDriverUI();
             using (var app = new Form())
             using (var terminated = new EventWaitHandle(false, EventResetMode.ManualReset, "NTD_TERMINATEIMAGEDATA_EVENT"))
@@ -108,17 +139,7 @@ namespace NetworkTWAINDriver.Tests
 
                     // The document list searches when it first shows; then the documents are picked and OK pressed.
                     Control window = Control.FromHandle(handle);
-                    DataGridView grid = null;
-                    for (int i = 0; grid == null; i++)
-                    {
-                        Assert.True(i < 300, "the document list stayed empty");
-                        Thread.Sleep(100);
-                        window.Invoke(new MethodInvoker(() =>
-                        {
-                            var found = (DataGridView)window.Controls.Find("dataGridView1", true).FirstOrDefault();
-                            grid = found != null && found.Rows.Count > 0 ? found : null;
-                        }));
-                    }
+                    DataGridView grid = Grid(window);
                     window.Invoke(new MethodInvoker(() =>
                     {
                         grid.ClearSelection();
@@ -129,6 +150,10 @@ namespace NetworkTWAINDriver.Tests
                         ((Button)window.Controls.Find("ObjectionButton5", true)[0]).PerformClick();
                     }));
                     Assert.Equal((uint)TWAINMessage.MessageCode.ID_OKBTN, Next().message);
+                    // The picked documents go by their ids.
+                    CabinetData cabinet = CabinetData.Instance();
+                    Assert.Equal(docs.Select(d => cabinet.DocumentListCabinet.results.First(r => r.docname == d).docid).OrderBy(id => id),
+                        cabinet.SelectDocid.OrderBy(id => id));
 
                     int end = 2;
                     for (int page = 1; end == 2; page++)
@@ -149,6 +174,23 @@ namespace NetworkTWAINDriver.Tests
                     ui.Ntd_TerminateUI(0);
                 }
             }
+        }
+
+        /// <summary>Waits for the document list to list rows.</summary>
+        static DataGridView Grid(Control window)
+        {
+            DataGridView grid = null;
+            for (int i = 0; grid == null; i++)
+            {
+                Assert.True(i < 300, "the document list stayed empty");
+                Thread.Sleep(100);
+                window.Invoke(new MethodInvoker(() =>
+                {
+                    var found = (DataGridView)window.Controls.Find("dataGridView1", true).FirstOrDefault();
+                    grid = found != null && found.Rows.Count > 0 ? found : null;
+                }));
+            }
+            return grid;
         }
 
         static MSG Next()

@@ -27,6 +27,11 @@ namespace  NetworkTWAINDriver
 				{
 					components.Dispose();
 				} 
+				// The image loaded from the file is released with the form.
+				if ( this.BackgroundImage != null )
+				{
+					this.BackgroundImage.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}

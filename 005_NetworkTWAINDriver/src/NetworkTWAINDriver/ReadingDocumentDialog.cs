@@ -167,9 +167,10 @@ namespace NetworkTWAINDriver
 						stOutput.Write(Buffer,0,Read);
 						roopcnt=roopcnt+Read;
 	                    // Reports the integer percentage only when it grows; for example, 250000
-	                    // of 1000000 bytes gives 25.
-	                    if(pval < (int)(roopcnt*100/ContentLength)){
-	                        pval=(int)(roopcnt*100/ContentLength);
+	                    // of 1000000 bytes gives 25. The product is a long, so files over 21 MB do
+	                    // not overflow it.
+	                    if(pval < (int)(roopcnt*100L/ContentLength)){
+	                        pval=(int)(roopcnt*100L/ContentLength);
 	                        backwork.ReportProgress(pval);
 	                    }
 						// Both the worker's cancel request and the inherited Is_Cancel flag end
@@ -209,7 +210,10 @@ namespace NetworkTWAINDriver
 	                            interval=Convert.ToInt16(Continue_val)*1000;
 								SetTimerThread();
 							}
+							// Closed so that the connection is free for the retry.
+							hres.Close();
 	                    }else{
+	                        hres.Close();
 	                        throw wex;
 	                    }
 	                }else{
@@ -395,15 +399,16 @@ namespace NetworkTWAINDriver
 		/// </summary>
 		private void backwork_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
 		{
-			if(e.ProgressPercentage > progressBar1.Value){
-				if(backwork.IsBusy){
+			if(backwork.IsBusy){
 
-					if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-						progressvalue=(double)(e.ProgressPercentage/(double)DocNum)/2;
-					}
-					else{//save only
-						progressvalue=(double)(e.ProgressPercentage/(double)DocNum)*1;
-					}
+				if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
+					progressvalue=(double)(e.ProgressPercentage/(double)DocNum)/2;
+				}
+				else{//save only
+					progressvalue=(double)(e.ProgressPercentage/(double)DocNum)*1;
+				}
+				// The bar shows the overall value, which only grows.
+				if((int)(BeforeProgressValue+progressvalue) > progressBar1.Value){
 					progressBar1.Value= (int)(BeforeProgressValue+progressvalue);
 				}
 			}

@@ -257,7 +257,8 @@ namespace NetworkTWAINDriver
                     if (dl[loop] != null)
                     {
                         dl1.statusCode = dl[loop].statusCode;
-                        dl1.resultsNum = dl[loop].totalNum;
+                        // As many results as the merged array holds: at most dl_maxinfo.
+                        dl1.resultsNum = Math.Min(dl[loop].totalNum, dl_maxinfo);
                         dl1.totalNum = dl[loop].totalNum;
                         dl1.boxid = dl[loop].boxid;
 

@@ -73,7 +73,7 @@ namespace NetworkTWAINDriver.Classes
         /// <summary>-1 while no box is chosen.</summary>
         public int SelectBoxid;
         public string Inputpass;
-        /// <summary>The chosen documents, by the name shown in the list's first column.</summary>
+        /// <summary>The chosen documents, by their document ids (the list's hidden docid column).</summary>
         public string[] SelectDocid;
         public int SelectDocidIndex;
 
@@ -125,14 +125,14 @@ namespace NetworkTWAINDriver.Classes
             return null;
         }
 
-        /// <param name="key">the document's name, as the list screen's first column shows it</param>
+        /// <param name="key">the document's id, as the list screen's hidden docid column holds it</param>
         public Document GetDocument(string key)
         {
             if (DocumentListCabinet != null && DocumentListCabinet.results != null)
             {
                 foreach (Document doc in DocumentListCabinet.results)
                 {
-                    if (doc != null && doc.docname == key)
+                    if (doc != null && doc.docid == key)
                     {
                         return doc;
                     }

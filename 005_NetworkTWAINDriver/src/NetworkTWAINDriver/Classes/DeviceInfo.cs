@@ -5,8 +5,8 @@
  * the host's own addresses when no start address is set. searchDevice(cond) runs one native
  * discovery for each start/end pair and reports progress through the BackgroundWorker in m_sender.
  * searchDev then filters and de-duplicates the results into the static deviceList. A second static
- * list, sysDeviceList, is filled by InitSysDevice from a copy of deviceList, and any search
- * failure clears deviceList before the exception reaches the caller.
+ * list, sysDeviceList, is filled by InitSysDevice from a copy of deviceList or by a system search,
+ * and any search failure clears deviceList before the exception reaches the caller.
  */
 using System;
 using System.Collections.Generic;
@@ -194,8 +194,8 @@ namespace NetworkTWAINDriver.Classes
             }
         }
         /// <summary>
-        /// System-wide list, filled by InitSysDevice from copies of the entries in deviceList; it
-        /// is null before that and after SysClear.
+        /// System-wide list, filled by InitSysDevice from copies of the entries in deviceList or by
+        /// a system search; it is null before that and after SysClear.
         /// </summary>
         private static IList<DeviceInfo> sysDeviceList = null;
         /// <summary>
@@ -430,10 +430,12 @@ namespace NetworkTWAINDriver.Classes
 
             // ロジックにてキャンセルが完了するまでは、キャンセルされていない
             cancelSerch = false;
-            // The cast needs m_sender to hold a BackgroundWorker, which is used for ReportProgress
-            // and CancellationPending inside the polling loop.
+            // The cast needs m_sender to hold a BackgroundWorker or nothing; a worker still running
+            // (not one left from an earlier search) gets ReportProgress and is asked for
+            // CancellationPending inside the polling loop. A cancelled search starts no further
+            // pair.
             BackgroundWorker worker = (BackgroundWorker)m_sender;
-            for (int ii = 0; ii < arrangeStartIps.Count && ii < arrangeEndIps.Count; ii++)
+            for (int ii = 0; ii < arrangeStartIps.Count && ii < arrangeEndIps.Count && !cancelSerch; ii++)
             {
                 // Each pair gets its own unmanaged buffers, one with room for up to 255
                 // MONAPI_DiscoveryResult records and one for a single MONAPI_DiscoveryInf status
@@ -492,19 +494,22 @@ namespace NetworkTWAINDriver.Classes
                         // range 40 give (61+40)/2 = 50.
                         progress = (disInf.nProgressBcs + disInf.nProgressIps) / 2;
 
-                        worker.ReportProgress(progress);
+                        if (worker != null && worker.IsBusy)
+                        {
+                            worker.ReportProgress(progress);
+                        }
 
                         // On a pending cancellation, CancelDevList stops the native search and the
                         // code checks every 100 ms until both states reach zero. Only then does it
                         // leave the polling loop, so the records counted up to that point are
                         // still read below.
-                        if (worker.CancellationPending)
+                        if (worker != null && worker.IsBusy && worker.CancellationPending)
                         {
                             LogUtil.PutInfoLog("[DeviceInfo]CancellationPending");
                             // キャンセル開始
                             cancelSerch = true;
 
-                            if (DeviceUtil.CancelDevList() != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
+                            if ((iRet = DeviceUtil.CancelDevList()) != Convert.ToInt32(NetworkCommonUtility.Class.Codes.MonApiReturnValue.MONAPI_RET_NORMAL))
                             {
                                 throw new DeviceException(
                                     "[DeviceInfo]Can Not Cancel Serch",
@@ -654,10 +659,10 @@ namespace NetworkTWAINDriver.Classes
         public static void SearchDevice(Object sender)
         {
             // Stores the sender for the discovery loop, which uses it as its BackgroundWorker for
-            // progress and cancellation.
-            m_sender = sender;
+            // progress and cancellation; under the lock, so a search keeps its own worker.
             lock (lockDevice)
             {
+                m_sender = sender;
                 searchDevice();
             }
         }
@@ -710,8 +715,8 @@ namespace NetworkTWAINDriver.Classes
         private static void searchSysDevice()
         {
             // Runs a search with the settings saved by InitSysDevice and stores the result in
-            // deviceList.
-            deviceList = searchList(
+            // sysDeviceList.
+            sysDeviceList = searchList(
                 sysCommunity, 
                 sysTimeout, 
                 sysStartIp, 

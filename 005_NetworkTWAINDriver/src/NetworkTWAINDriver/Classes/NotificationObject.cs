@@ -37,7 +37,12 @@ namespace NetworkTWAINDriver.Classes
 
 		public void DoNotification(NetworkTWAINDriver.Classes.Codes.SaveBoxes saveBox, string fileNm)
 		{ 
-			notHandler(saveBox, fileNm);
+			// With no handler subscribed there is nobody to notify.
+			NotHandler handler = notHandler;
+			if (handler != null)
+			{
+				handler(saveBox, fileNm);
+			}
 		}
 	}
 }

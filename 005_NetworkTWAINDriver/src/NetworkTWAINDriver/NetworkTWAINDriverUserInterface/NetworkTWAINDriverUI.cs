@@ -361,8 +361,9 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
                     CabinetData.Instance().WaitSignal.Set();
                 }
 
-                // Posts message 1026 with the termination mode as wParam.
-                TWAINMessage.WINAPI_PostMessage(MainWindowHandle, 1026, new IntPtr(tnmode), IntPtr.Zero);
+                // The event is reset before the close is asked for, so UIMain's final signal is
+                // never erased; a dialog that has already closed (its handle zeroed before that
+                // signal) is not waited for.
                 if (wait == null)
                 {
                     wait = new ManualResetEvent(false);
@@ -371,11 +372,16 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
                 {
                     wait.Reset();
                 }
-                WaitHandle[] waits = new WaitHandle[1];
-                waits[0] = wait;
-                // Blocks until UIMain's finally block sets the event after the dialog has closed
-                // and the form is disposed.
-                WaitHandle.WaitAll(waits, -1, true);
+                if (MainWindowHandle != IntPtr.Zero)
+                {
+                    // Posts message 1026 with the termination mode as wParam.
+                    TWAINMessage.WINAPI_PostMessage(MainWindowHandle, 1026, new IntPtr(tnmode), IntPtr.Zero);
+                    WaitHandle[] waits = new WaitHandle[1];
+                    waits[0] = wait;
+                    // Blocks until UIMain's finally block sets the event after the dialog has
+                    // closed and the form is disposed.
+                    WaitHandle.WaitAll(waits, -1, true);
+                }
                 if (wait != null)
                 {
                     // Closed and dropped here, so the next Ntd_StartUI creates a fresh event.

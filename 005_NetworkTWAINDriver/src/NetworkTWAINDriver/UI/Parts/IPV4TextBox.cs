@@ -242,9 +242,9 @@ namespace NetworkTWAINDriver.UI.Parts
             //キャレットの位置を返却
             int colPoint = this.GetTextCursorPoint((TextBoxBase)sender);
             Control t = (Control)sender;
-            // Moves back when the 1-based column is below the text length or the box is empty. In
-            // "12", a caret at 0 gives column 1 < 2 and moves; a caret at 1 gives 2 and stays.
-            if (t.Text.Length > colPoint || string.IsNullOrEmpty(t.Text))
+            // Moves back when the caret is at the start (1-based column 1) or the box is empty. In
+            // "123", a caret at 0 gives column 1 and moves; a caret at 1 gives 2 and stays.
+            if (colPoint == 1 || string.IsNullOrEmpty(t.Text))
             {
                 if (t.Name.Equals("textOct1")) return;
 

@@ -552,8 +552,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 passNothing = "";
             }
             // Existing rows are removed before refilling, so repeated searches do not duplicate
-            // boxes.
-            if (this.dataGridView1.Rows.Count > 0)
+            // boxes; the table's rows are counted, as the zero-file filter may hide them all.
+            if (((DataTable)this.dataGridView1.DataSource).Rows.Count > 0)
             {
                 try
                 {
@@ -777,11 +777,11 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 {
                     DataTable dt = (DataTable)this.dataGridView1.DataSource;
                     // A SelectBoxid of -1 means no box has been chosen; a selected row is also
-                    // required.
-                    if (CabinetData.Instance().SelectBoxid != -1 && this.dataGridView1.SelectedRows.Count > 0)
+                    // required, and the box must still be in the (possibly reloaded) list.
+                    ImageBox imgBox = CabinetData.Instance().GetImageBox(CabinetData.Instance().SelectBoxid);
+                    if (CabinetData.Instance().SelectBoxid != -1 && this.dataGridView1.SelectedRows.Count > 0 && imgBox != null)
                     {
                         //選択中のBOXのファイル数を最新の情報で更新する
-                        ImageBox imgBox = CabinetData.Instance().GetImageBox(CabinetData.Instance().SelectBoxid);
                         // A non-password box gets the latest docNum, padded to the current width.
                         // A password box (attribute 1) keeps "--" on the selected row.
                         if (imgBox.boxattributes != 1)

@@ -388,6 +388,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     }
                     else
                     {
+                        folderBrowserDlg.Dispose();
                         return;
                     }
                     folderBrowserDlg.Dispose();
@@ -436,11 +437,11 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                         string[] docids;
                         docids = new string[dataGridView1.SelectedRows.Count];
                         // Fills docids from the last SelectedRows entry to the first, taking the
-                        // first cell of each row. With 3 rows: i=0 reads j=2, i=1 reads j=1, i=2
-                        // reads j=0.
+                        // hidden docid cell (column 4) of each row. With 3 rows: i=0 reads j=2,
+                        // i=1 reads j=1, i=2 reads j=0.
                         for (int i = 0, j = docids.Length - 1; i < docids.Length; i++, j--)
                         {
-                            docids[i] = dataGridView1.SelectedRows[j].Cells[0].Value.ToString();
+                            docids[i] = dataGridView1.SelectedRows[j].Cells[4].Value.ToString();
                         }
                         // The index starts at 0; the reading dialog advances through SelectDocid
                         // using this shared index.
@@ -471,11 +472,11 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 {
                     //選択された行のドキュメントIDをキャビネットへ
                     string[] docids;
-                    // Same reverse-order copy of the selected rows as in the TWAIN branch.
+                    // Same reverse-order copy of the selected rows' ids as in the TWAIN branch.
                     docids = new string[dataGridView1.SelectedRows.Count];
                     for (int i = 0, j = docids.Length - 1; i < docids.Length; i++, j--)
                     {
-                        docids[i] = dataGridView1.SelectedRows[j].Cells[0].Value.ToString();
+                        docids[i] = dataGridView1.SelectedRows[j].Cells[4].Value.ToString();
                     }
                     // The standard download loop below overwrites SelectDocidIndex on each pass.
                     CabinetData.Instance().SelectDocidIndex = 0;
@@ -508,6 +509,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             if (error.NotifiDialogResult == NetworkTWAINDriver.Classes.Codes.NotifiDialogResult.Retry)
                             {
                                 LogUtil.PutInfoLog("[DocList]STD Error Dlg Retry ");
+                                error.Dispose();
+                                error = null;
                                 // Decrementing before continue makes the loop's increment land on
                                 // the same index, so the same document is fetched again.
                                 docIndex--;
@@ -535,9 +538,10 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                 break;
                             }
                         }
-                        else if (readdlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_CANCEL)
+                        else if (readdlg.WorkingDlgResult != WORKINGDIALOG_RESULT.RESULT_NOERROR)
                         {
-                            // A cancel in the reading dialog stops the loop at the current index.
+                            // A cancel or any other error in the reading dialog stops the loop at
+                            // the current index, so that document is not counted as handled.
                             LogUtil.PutInfoLog("[DocList]STD DL Cancel");
                             break;
                         }
@@ -583,6 +587,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             EventWaitHandle evh = EventWaitHandle.OpenExisting("NTD_GETIMAGEDATA_EVENT");
                             //共有メモリ取得完了通知
                             evh.Set();
+                            evh.Close();
                             CabinetData.Instance().LocalFilePath = Path.GetFullPath(file);
                         }
                         catch
@@ -665,6 +670,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             else if (error.NotifiDialogResult == NetworkTWAINDriver.Classes.Codes.NotifiDialogResult.Return)
                             {
                                 LogUtil.PutInfoLog("[DocList]TWAIN MSG ErrorDlg Return <- Destroy");
+                                error.Dispose();
                                 return;
                             }
                             else
@@ -678,6 +684,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                         (int)TWAINMessage.MessageCode.NTD_DELETEIMAGEDATA,
                                         (IntPtr)0,
                                         (IntPtr)0);
+                                error.Dispose();
                                 return;
                             }
                             error.Dispose();
@@ -772,6 +779,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                         // waiting on this named event can proceed.
                         EventWaitHandle evhr = EventWaitHandle.OpenExisting("NTD_TERMINATEIMAGEDATA_EVENT");
                         evhr.Set();
+                        evhr.Close();
 
                         // Waits one second before re-enabling OK; OK comes back only if the dialog
                         // was torn down above and the grid still has rows.
@@ -853,12 +861,13 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 else
                 {
                     LogUtil.PutInfoLog("[DocList]Delete Server Img Comp");
-                    // Removes selected row 0 MaxIndex times; each removal drops that row from
-                    // SelectedRows, so the next one moves to index 0. With 3 selected and MaxIndex
-                    // 2, two rows go and one stays selected.
+                    // SelectDocid holds the selected rows from the last to the first, so its first
+                    // MaxIndex ids are the last MaxIndex selected rows: the last selected row is
+                    // removed MaxIndex times. With 3 selected and MaxIndex 2, two rows go and the
+                    // first stays selected.
                     for (int i = 0; i < MaxIndex; i++)
                     {
-                        DataRowView rowview = dataGridView1.SelectedRows[0].DataBoundItem as DataRowView;
+                        DataRowView rowview = dataGridView1.SelectedRows[dataGridView1.SelectedRows.Count - 1].DataBoundItem as DataRowView;
                         ((DataTable)dataGridView1.DataSource).Rows.Remove(rowview.Row);
                     }
                 }
@@ -890,7 +899,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     docids = new string[dataGridView1.SelectedRows.Count];
                     for (int i = 0, j = docids.Length - 1; i < docids.Length; i++, j--)
                     {
-                        docids[i] = dataGridView1.SelectedRows[j].Cells[0].Value.ToString();
+                        docids[i] = dataGridView1.SelectedRows[j].Cells[4].Value.ToString();
                     }
                     CabinetData.Instance().SelectDocid = docids;
                     CabinetData.Instance().SelectDocidIndex = 0;
