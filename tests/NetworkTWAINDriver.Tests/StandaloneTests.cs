@@ -93,7 +93,7 @@ namespace NetworkTWAINDriver.Tests
                         }
                     };
                     timer.Start();
-                    Bounded(() => ((Button)window.Controls.Find("ObjectionButton5", true)[0]).PerformClick());
+                    Click(window, "ObjectionButton5");
                 }
                 Assert.Contains("|Box: Private|", prompt);
             }
