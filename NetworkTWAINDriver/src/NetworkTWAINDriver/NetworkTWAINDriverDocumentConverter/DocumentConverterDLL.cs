@@ -116,7 +116,7 @@ namespace NetworkTWAINDriver
                 // A file is opened only when no handle is held, so a second FileOpen without
                 // FileClose keeps the first file. A file that cannot be opened throws with the
                 // library's code, as the constructor does.
-                if (this.hFileHandle == (System.IntPtr)0)
+                if (this.hFileHandle == IntPtr.Zero)
                 {
                     UInt32 ret = DVAPI_FioOpenFile(src_bytes, ref this.hFileHandle,ref PageNum);
                     if (ret != (UInt32)DOCMENT_ERROR_ID.ID_NO_ERROR)
@@ -132,7 +132,7 @@ namespace NetworkTWAINDriver
             {
                 DVAPI_FioCloseFile(this.hFileHandle);
                 // Resetting to zero lets the next FileOpen open another file.
-                this.hFileHandle = (System.IntPtr)0;
+                this.hFileHandle = IntPtr.Zero;
             }
             //---------------------------------------------------
             //セットされたファイルのページ数取得
@@ -188,8 +188,8 @@ namespace NetworkTWAINDriver
                         // ID_UNKNOWN_ERROR (-5) for a zero page count.
                         throw (new Exception("ページ取得ｴﾗｰ"));
                     }
-                    IntPtr hDibMem = new System.IntPtr(null);
-                    IntPtr pDibMem = new System.IntPtr(null);
+                    IntPtr hDibMem = IntPtr.Zero;
+                    IntPtr pDibMem = IntPtr.Zero;
                     // On success the native call stores a global memory handle holding the page's
                     // DIB in hDibMem; this method then owns that block and frees it in the finally
                     // below.
@@ -270,8 +270,8 @@ namespace NetworkTWAINDriver
                         ret = (int)DOCMENT_ERROR_ID.ID_FINAM_ERROR;
                         throw (new Exception("ﾌｧｲﾙ名不正"));
                     }
-                    IntPtr hDibMem = new System.IntPtr(null);
-                    IntPtr pDibMem = new System.IntPtr(null);
+                    IntPtr hDibMem = IntPtr.Zero;
+                    IntPtr pDibMem = IntPtr.Zero;
                     // Same ownership as the handle path: once this succeeds, hDibMem is freed in
                     // the finally below.
                     ret = DVAPI_FioReadDibToMem(Encoding.Default.GetBytes(srcFile + "\0"), pgNo,ref PageNum, ref hDibMem);
