@@ -169,24 +169,23 @@ namespace NetworkTWAINDriver
                     // 62.
                     fh.bfSize = (uint)checked(sizeof(BITMAPFILEHEADER) + dibSize);
                     fh.bfOffBits = (uint)(sizeof(BITMAPFILEHEADER) + sizeof(BITMAPINFOHEADER) + colTbSize);
-                    byte[] H = new byte[Marshal.SizeOf(fh)];
-                    fixed (byte* PH = &H[0])
+                    byte[] fileHeaderBytes = new byte[Marshal.SizeOf(fh)];
+                    fixed (byte* pFileHeader = &fileHeaderBytes[0])
                     {
-                        Marshal.StructureToPtr(fh, (IntPtr)PH, false);
+                        Marshal.StructureToPtr(fh, (IntPtr)pFileHeader, false);
                     }
                     ////---------------------
                     //// ﾌｧｲﾙ、Bitmapﾌｧｲﾙｵｰﾌﾟﾝ
                     ////---------------------
                     UInt32 ret = 0;
-                    IntPtr sp = new IntPtr(null);
                     using (FileStream fileStream = new FileStream(dstFile, FileMode.Create))
                     {
                         // FileMode.Create replaces any existing destination. The header goes
                         // through the stream, and reading SafeFileHandle flushes it first, so the
                         // DIB written to the raw handle follows it. A DIB not written in full
                         // throws, and the stream is closed on every path.
-                        fileStream.Write(H, 0, H.Length);    //ﾌｧｲﾙﾍｯﾀﾞ 
-                        if (!WriteFile(fileStream.SafeFileHandle.DangerousGetHandle(),srcMem, (uint)dibSize,out ret,sp) || ret != (uint)dibSize)
+                        fileStream.Write(fileHeaderBytes, 0, fileHeaderBytes.Length);    //ﾌｧｲﾙﾍｯﾀﾞ 
+                        if (!WriteFile(fileStream.SafeFileHandle.DangerousGetHandle(),srcMem, (uint)dibSize,out ret,IntPtr.Zero) || ret != (uint)dibSize)
                         {
                             throw new IOException("Bitmap data not written");
                         }
@@ -209,16 +208,16 @@ namespace NetworkTWAINDriver
                 try
                 {
                     //ﾌｧｲﾙ-読込み
-                    byte[] H;
+                    byte[] dibBytes;
                     using (FileStream fileStream = new FileStream(srcFile, FileMode.Open))
                     {
-                        H = new byte[fileStream.Length];
-                        fileStream.Read(H, 0, (int)fileStream.Length);
+                        dibBytes = new byte[fileStream.Length];
+                        fileStream.Read(dibBytes, 0, (int)fileStream.Length);
                         fileStream.Close();
                     }
                     // The bytes are read below through an info-header pointer, so files shorter
                     // than 40 bytes throw before that read.
-                    if (H.Length < sizeof(BITMAPINFOHEADER))
+                    if (dibBytes.Length < sizeof(BITMAPINFOHEADER))
                     {
                         throw new InvalidDataException("Invalid bitmap header");
                     }
@@ -226,8 +225,8 @@ namespace NetworkTWAINDriver
                     BITMAPFILEHEADER fh = new BITMAPFILEHEADER();
                     int imgSize = 0;
                     int colTbSize = 0;
-                    fixed (byte * PH = &H[0]){
-                        BITMAPINFOHEADER* pif = (BITMAPINFOHEADER*)PH;   
+                    fixed (byte * pDib = &dibBytes[0]){
+                        BITMAPINFOHEADER* pif = (BITMAPINFOHEADER*)pDib;   
                         ///* 画像データﾊﾞｲﾄ数取得 */
                         if (pif->biWidth < 0)
                         {
@@ -266,21 +265,21 @@ namespace NetworkTWAINDriver
                     // 8-bit image.
                     fh.bfOffBits = (uint)(sizeof(BITMAPFILEHEADER) + sizeof(BITMAPINFOHEADER) + colTbSize);
                     //構造体をbyte配列化
-                    byte[] FH = new byte[Marshal.SizeOf(fh)];
-                    fixed (byte* PFH = &FH[0])
+                    byte[] fileHeaderBytes = new byte[Marshal.SizeOf(fh)];
+                    fixed (byte* pFileHeader = &fileHeaderBytes[0])
                     {
-                        Marshal.StructureToPtr(fh, (IntPtr)PFH, true);
+                        Marshal.StructureToPtr(fh, (IntPtr)pFileHeader, true);
                     }
                     ////---------------------
                     //// ﾌｧｲﾙ、Bitmapﾌｧｲﾙｵｰﾌﾟﾝ
                     ////---------------------
-                    using (FileStream fileStram = new FileStream(dstFile, FileMode.Create))
+                    using (FileStream fileStream = new FileStream(dstFile, FileMode.Create))
                     {
-                        fileStram.Write(FH, 0, FH.Length);    //ﾌｧｲﾙﾍｯﾀﾞ
+                        fileStream.Write(fileHeaderBytes, 0, fileHeaderBytes.Length);    //ﾌｧｲﾙﾍｯﾀﾞ
                         // The source bytes follow the file header unchanged, so the output is the
                         // input file plus 14 bytes.
-                        fileStram.Write(H, 0, H.Length);  //画像
-                        fileStram.Close();
+                        fileStream.Write(dibBytes, 0, dibBytes.Length);  //画像
+                        fileStream.Close();
                     }
                 }
                 catch (System.Exception ex)
