@@ -33,11 +33,11 @@ namespace NetworkCommonUtility.Class
 		/// <summary>
 		/// 取物件用參數
 		/// </summary>
-		private Type Logger;
+		private Type wrapperClass;
 		/// <summary>
 		/// Most calls are looked up on this type and invoked against logWrapper.
 		/// </summary>
-		private Type ILog;
+		private Type wrapperInterface;
 
 		/// <summary>
 		/// 取物件用參數
@@ -99,8 +99,8 @@ namespace NetworkCommonUtility.Class
 			//確認檔案存在，確保是呼叫Log4Wrapper.dll
 			string DLLpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Log4Codes.DLL_FILENAME;
 
-			// A missing file leaves Logger, ILog and logWrapper null and the status DLL_NONE, so
-			// every later call is skipped.
+			// A missing file leaves wrapperClass, wrapperInterface and logWrapper null and the status
+			// DLL_NONE, so every later call is skipped.
 			if( ! File.Exists( DLLpath ) )
 			{
 				this.InitStatus = Log4Codes.LOG_INIT_STATUS.DLL_NONE;
@@ -113,14 +113,14 @@ namespace NetworkCommonUtility.Class
 				// Any exception while loading the assembly, resolving the types or constructing
 				// the wrapper ends in the catch with status LOG4NET_NONE. Passing true to GetType
 				// makes a missing type throw instead of returning null.
-				Assembly itAssembly = Assembly.LoadFile( DLLpath );
+				Assembly wrapperAssembly = Assembly.LoadFile( DLLpath );
 
 				//初始化今後要使用的物件
-				this.ILog				= itAssembly.GetType( Log4Codes.TYPE_INTERFACE, true );
-				this.Logger				= itAssembly.GetType( Log4Codes.TYPE_CLASS, true );
+				this.wrapperInterface				= wrapperAssembly.GetType( Log4Codes.TYPE_INTERFACE, true );
+				this.wrapperClass				= wrapperAssembly.GetType( Log4Codes.TYPE_CLASS, true );
 
 				//建立物件
-				if( this.Logger != null )
+				if( this.wrapperClass != null )
 				{
 					// The overload depends on which names are set. With neither set, the
 					// parameterless constructor runs. With only loggerName set, one string is
@@ -128,17 +128,17 @@ namespace NetworkCommonUtility.Class
 					// Log4Manager("A") passes { "A" }.
 					if( null == loggerName && null == appenderName ) 
 					{
-						this.logWrapper = Logger.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null, null );
+						this.logWrapper = wrapperClass.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null, null );
 					}
 					else if( null == appenderName ) 
 					{
 						object[] args = { loggerName };
-						this.logWrapper = Logger.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null,  args);
+						this.logWrapper = wrapperClass.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null,  args);
 					}
 					else
 					{					
 						object[] args = { loggerName, appenderName };
-						this.logWrapper = Logger.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null,  args);
+						this.logWrapper = wrapperClass.InvokeMember( Log4Codes.CONST_NAME, BindingFlags.CreateInstance, null, null,  args);
 					}
 				}
 
@@ -170,10 +170,10 @@ namespace NetworkCommonUtility.Class
 		public void Configure( string XMLpath  )
 		{
 			// Passes the configuration file path unchanged to the wrapper's Configure method.
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				object[] args = { XMLpath };
-				this.ILog.InvokeMember( Log4Codes.CONFIG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args );
+				this.wrapperInterface.InvokeMember( Log4Codes.CONFIG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args );
 			}
 		}
 
@@ -183,11 +183,11 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void SetCurrentLogger(  )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				// Unlike the other calls, this one looks up the method on the class type and
 				// passes no arguments.
-				this.Logger.InvokeMember( Log4Codes.SETCURLOG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, null );
+				this.wrapperClass.InvokeMember( Log4Codes.SETCURLOG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, null );
 			}
 		}
 
@@ -196,11 +196,11 @@ namespace NetworkCommonUtility.Class
         /// </summary>
         public void ChangeOutput(string fileNm)
         {
-            if (Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null)
+            if (Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null)
             {
                 object[] args = { fileNm };
                 // Passes the new file name to the wrapper's ChangeOutput method unchanged.
-                this.ILog.InvokeMember(Log4Codes.CHANGEOP_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                this.wrapperInterface.InvokeMember(Log4Codes.CHANGEOP_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
             }
         }
 
@@ -223,14 +223,14 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void PutFatalLog( string message )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				// The argument array is built outside the lock; only the reflective call itself is
 				// serialized.
 				object[] args = { message };
                 lock (lockObj)
                 {
-                    this.ILog.InvokeMember(Log4Codes.FATAL_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                    this.wrapperInterface.InvokeMember(Log4Codes.FATAL_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
                 }
 			}
 		}
@@ -240,12 +240,12 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void PutErrorLog( string message )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				object[] args = { message };
                 lock (lockObj)
                 {
-                    this.ILog.InvokeMember(Log4Codes.ERROR_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                    this.wrapperInterface.InvokeMember(Log4Codes.ERROR_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
                 }
 			}
 		}
@@ -255,12 +255,12 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void PutWarnLog( string message )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				object[] args = { message };
                 lock (lockObj)
                 {
-                    this.ILog.InvokeMember(Log4Codes.WARN_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                    this.wrapperInterface.InvokeMember(Log4Codes.WARN_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
                 }
 			}
 		}
@@ -271,12 +271,12 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void PutInfoLog( string message )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				object[] args = { message };
                 lock (lockObj)
                 {
-                    this.ILog.InvokeMember(Log4Codes.INFO_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                    this.wrapperInterface.InvokeMember(Log4Codes.INFO_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
                 }
 			}
 		}
@@ -286,14 +286,14 @@ namespace NetworkCommonUtility.Class
 		/// </summary>
 		public void PutDebugLog( string message )
 		{
-			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.ILog != null )
+			if( Log4Codes.LOG_INIT_STATUS.DLL_EXIST == InitStatus && this.wrapperInterface != null )
 			{
 				object[] args = { message };
                 lock (lockObj)
                 {
                     // This uses the same lock as the other levels, so a debug write waits for any
                     // fatal, error, warning or info write in progress.
-                    this.ILog.InvokeMember(Log4Codes.DEBUG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
+                    this.wrapperInterface.InvokeMember(Log4Codes.DEBUG_NAME, BindingFlags.InvokeMethod, null, this.logWrapper, args);
                 }
 			}
 		}
