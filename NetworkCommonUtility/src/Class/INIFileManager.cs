@@ -100,7 +100,7 @@ namespace NetworkCommonUtility.Class
             // 文字列取得用のStringBuilder。
             StringBuilder lpReturnString = new StringBuilder(1024);
             // 値の取得
-            uint r = GetPrivateProfileString(lpAppName, lpKeyName, lpDefault, lpReturnString, (uint)lpReturnString.Capacity, lpFileName);
+            GetPrivateProfileString(lpAppName, lpKeyName, lpDefault, lpReturnString, (uint)lpReturnString.Capacity, lpFileName);
             // 生成したインスタンスから、取得した文字列を指定して値を返却する。
             return lpReturnString.ToString();
         }
@@ -117,8 +117,7 @@ namespace NetworkCommonUtility.Class
         {
             // The API returns nDefault when the key is absent, and the signed default comes back
             // through the unsigned return type, so a default of -1 arrives as 4294967295.
-            uint r = GetPrivateProfileInt(lpAppName, lpKeyName, lpDefault, lpFileName);
-            return r;
+            return GetPrivateProfileInt(lpAppName, lpKeyName, lpDefault, lpFileName);
         }
 
         /// <summary>
@@ -160,7 +159,7 @@ namespace NetworkCommonUtility.Class
             // so dropping one byte removes the trailing zero before the split. For keys a and bc
             // the buffer holds a\0bc\0\0, fl is 5, the decoded text is a\0bc and the split yields
             // a and bc.
-            string AppVals = (System.Text.Encoding.Default).GetString(AppValues, 0, ((int)fl - 1));
+            string AppVals = System.Text.Encoding.Default.GetString(AppValues, 0, (int)fl - 1);
             string[] keys = AppVals.Split('\0');
             foreach (string key in keys)
             {
@@ -189,7 +188,7 @@ namespace NetworkCommonUtility.Class
                                                  AppValues, (uint)AppValues.Length, fileNm);
             if (AppGet > 0)
             {
-                string AppVals = (System.Text.Encoding.Default).GetString(AppValues, 0, (System.Convert.ToInt32(AppGet) - 1));
+                string AppVals = System.Text.Encoding.Default.GetString(AppValues, 0, System.Convert.ToInt32(AppGet) - 1);
                 string[] Apps = AppVals.Split('\0');
                 if (Apps.Length > 0)
                 {
