@@ -85,8 +85,8 @@ namespace NetworkCommonUtility.ImageConversion
         {
             // Encoding.Default is the ANSI code page, so characters outside it do not reach the
             // library intact.
-            byte[] lofFilePath = Encoding.Default.GetBytes(logFile + "\0");
-            int retInfo = DVAPI_Init(lofFilePath);
+            byte[] logFilePath = Encoding.Default.GetBytes(logFile + "\0");
+            int retInfo = DVAPI_Init(logFilePath);
             // Any nonzero result aborts construction, so an instance exists only after DVAPI_Init
             // has succeeded.
             if (retInfo != 0)
