@@ -170,17 +170,17 @@ namespace NetworkCommonUtility.Device
             CommonUtil.ByteCopyFromString(ref community, cond.Community);
 
             // StartIP
-            byte[] startId = new byte[10 * MONAPI_ADDRESS_SIZE + 10];
+            byte[] startIp = new byte[10 * MONAPI_ADDRESS_SIZE + 10];
             // The start and end buffers are 10 * 64 + 10 = 650 bytes, room for ten addresses of up
             // to 64 bytes plus ten separators, which is the group size EditIps produces.
-            CommonUtil.ByteCopyFromString(ref startId, cond.StartIP);
+            CommonUtil.ByteCopyFromString(ref startIp, cond.StartIP);
 
             // EndIP
             byte[] endip = new byte[10 * MONAPI_ADDRESS_SIZE + 10];
             CommonUtil.ByteCopyFromString(ref endip, cond.EndIP);
 
             //Deviceの検索を実行します。
-            return GetDeviceList(community, cond.miliTimeout, cond.miliTimer, cond.nRetryCountEx, cond.bBroadcast, startId, endip, listSize, results);
+            return GetDeviceList(community, cond.miliTimeout, cond.miliTimer, cond.nRetryCountEx, cond.bBroadcast, startIp, endip, listSize, results);
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace NetworkCommonUtility.Device
         /// #define MONAPI_START_ADDR_MULTICAST             1
         /// #define MONAPI_START_ADDR_UNICAST               2
         /// </param>
-        /// <param name="startId">搜索開始デバイス</param>
+        /// <param name="startIp">搜索開始デバイス</param>
         /// <param name="endip">搜索終了デバイス</param>
         /// <returns>-2  =　　生成エラー
         ///         -7  =　　サーバからのパケット受信エラー
@@ -222,7 +222,7 @@ namespace NetworkCommonUtility.Device
             , int miliTimer//Int32
             , int nRetryCountEx//Int32
             , int broad //Int32
-            , Byte[] startId
+            , Byte[] startIp
             , Byte[] endip
             , int listSize //Int32
             , IntPtr results);
