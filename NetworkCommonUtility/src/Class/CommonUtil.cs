@@ -62,7 +62,6 @@ namespace NetworkCommonUtility.Class {
         if (fNameWE.EndsWith(")")) {
           char[] chars = fNameWE.ToCharArray();
           String checkFNameWE = fNameWE;
-          StringBuilder tmpSb = new StringBuilder();
           for (int index = chars.Length - 1; index > -1; index--) {
             if (chars[index] == '(') {
               String valStr = checkFNameWE.Replace(checkFNameWE.Substring(0, index) + "(", "").Replace(")", "");
