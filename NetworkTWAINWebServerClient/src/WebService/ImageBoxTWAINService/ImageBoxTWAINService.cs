@@ -229,32 +229,24 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         }
 
         public ServerInfo conMFP(ClientInfo clientInfo) {
-            NetworkTWAINWebServerClient.TWAINImageBox.ServerInfo svinfo = null;
-            svinfo = its.conMFP((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance);
-            ServerInfo retinfo = new ServerInfo(svinfo);
-            return retinfo;
+            NetworkTWAINWebServerClient.TWAINImageBox.ServerInfo svinfo = its.conMFP((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance);
+            return new ServerInfo(svinfo);
         }
 
         public ImageBoxList getImageBoxList(ClientInfo clientInfo, ReqBoxList reqParam)
         {
-            NetworkTWAINWebServerClient.TWAINImageBox.ImageBoxList iblst = null;
-            iblst = its.getImageBoxList((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.ReqBoxList)reqParam.WebServerInstance); 
-            ImageBoxList retibl = new ImageBoxList(iblst);
-            return retibl;
+            NetworkTWAINWebServerClient.TWAINImageBox.ImageBoxList iblst = its.getImageBoxList((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.ReqBoxList)reqParam.WebServerInstance); 
+            return new ImageBoxList(iblst);
         }
 
         public DocumentList getDocumentList(ClientInfo clientInfo, ReqDocList reqParam) { 
-            NetworkTWAINWebServerClient.TWAINImageBox.DocumentList dlst=null;
-            dlst = its.getDocumentList((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.ReqDocList)reqParam.WebServerInstance);
-            DocumentList retdl = new DocumentList(dlst);
-            return retdl;
+            NetworkTWAINWebServerClient.TWAINImageBox.DocumentList dlst = its.getDocumentList((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.ReqDocList)reqParam.WebServerInstance);
+            return new DocumentList(dlst);
         }
 
         public DocumentResult deleteDocument(ClientInfo clientInfo, DeleteDoc reqParam){
-            NetworkTWAINWebServerClient.TWAINImageBox.DocumentResult docRes= null;
-            docRes = its.deleteDocument((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.DeleteDoc)reqParam.WebServerInstance);
-            DocumentResult retdr = new DocumentResult(docRes);
-            return retdr;
+            NetworkTWAINWebServerClient.TWAINImageBox.DocumentResult docRes = its.deleteDocument((NetworkTWAINWebServerClient.TWAINImageBox.ClientInfo)clientInfo.WebServerInstance, (NetworkTWAINWebServerClient.TWAINImageBox.DeleteDoc)reqParam.WebServerInstance);
+            return new DocumentResult(docRes);
         }
 
     }
