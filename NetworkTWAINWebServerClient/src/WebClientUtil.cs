@@ -1,5 +1,7 @@
 namespace NetworkTWAINWebServerClient
 {
+    using NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService;
+
     public class WebClientUtil
     {
         /// <summary>The device's character set: the code the name wrappers pass unless set otherwise.</summary>
@@ -9,22 +11,22 @@ namespace NetworkTWAINWebServerClient
             string encod = "";
             switch (Encod)
             {
-                case 10:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_GREEK:
                     encod = "ISO_8859-7";
                     break;
-                case 17:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_SJIS:
                     encod = "Shift_JIS";
                     break;
-                case 36:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_KOREAN:
                     encod = "KS_C_5601-1987";
                     break;
-                case 2001:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_LATIN1:
                     encod = "ISO-8859-1";
                     break;
-                case 2025:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_CHINESE:
                     encod = "GB2312";
                     break;
-                case 2026:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_FORMOSAN:
                     encod = "Big5";
                     break;
                 case 2250:
@@ -45,22 +47,22 @@ namespace NetworkTWAINWebServerClient
             string encod = "";
             switch (Encod)
             {
-                case 10:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_GREEK:
                     encod = "ISO_8859-7";
                     break;
-                case 17:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_SJIS:
                     encod = "Shift_JIS";
                     break;
-                case 36:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_KOREAN:
                     encod = "KS_C_5601-1987";
                     break;
-                case 2001:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_LATIN1:
                     encod = "ISO-8859-1";
                     break;
-                case 2025:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_CHINESE:
                     encod = "GB2312";
                     break;
-                case 2026:
+                case (int)TIB_CHARACTER_SET.TIB_CHARACTER_FORMOSAN:
                     encod = "Big5";
                     break;
                 case 2250:

@@ -18,7 +18,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
             TotalNum   = dl.totalNum;
             ResultNum  = dl.resultsNum;
             Results    = new Document[ResultNum];
-            if (dl.statusCode == 0){
+            if (dl.statusCode == (int)TIB_STATUS_CODE.TIB_STATUS_NOERROR){
               for (int i=0; i<ResultNum; i++) Results[i] = new Document(dl.results[i]);
             }
         }
