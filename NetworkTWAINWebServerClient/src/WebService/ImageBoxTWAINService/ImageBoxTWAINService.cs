@@ -87,8 +87,8 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         public DocParam() { 
             docprm = new NetworkTWAINWebServerClient.TWAINImageBox.DocParam();
         }
-        public DocParam(NetworkTWAINWebServerClient.TWAINImageBox.DocParam docpra) { 
-            docprm = docpra;
+        public DocParam(NetworkTWAINWebServerClient.TWAINImageBox.DocParam docParam) { 
+            docprm = docParam;
         }
 
         public string docid {
@@ -153,13 +153,13 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
 
         public DocParam docs {
             get {
-                DocParam docpra = new DocParam();
+                DocParam docParam = new DocParam();
                 if (deldoc != null && deldoc.docs != null)
                 {
-                    docpra.docid = deldoc.docs.docid;
-                    docpra.docname = NetworkTWAINWebServerClient.WebClientUtil.EncodingByteString(encodingCode, deldoc.docs.docname);
+                    docParam.docid = deldoc.docs.docid;
+                    docParam.docname = NetworkTWAINWebServerClient.WebClientUtil.EncodingByteString(encodingCode, deldoc.docs.docname);
                 }
-                return docpra;
+                return docParam;
             }
             set {
                 deldoc.docs = (NetworkTWAINWebServerClient.TWAINImageBox.DocParam)value.WebServerInstance;
@@ -185,10 +185,10 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
         public static extern IntPtr CertOpenStore(int storeProvider, int encodingType, int hcryptProv, int flags, string pvPara);
 
         [System.Runtime.InteropServices.DllImport("CRYPT32", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-        public static extern IntPtr CertEnumCertificatesInStore(IntPtr storeProvider, IntPtr prevCertContext);
+        public static extern IntPtr CertEnumCertificatesInStore(IntPtr certStore, IntPtr prevCertContext);
 
         [System.Runtime.InteropServices.DllImport("CRYPT32", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-        public static extern bool CertCloseStore(IntPtr storeProvider, int flags);
+        public static extern bool CertCloseStore(IntPtr certStore, int flags);
 
         // Only a certificate that passes the standard checks (chain and host name) is accepted.
         private bool OnRemoteCertificateValidationCallback(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
