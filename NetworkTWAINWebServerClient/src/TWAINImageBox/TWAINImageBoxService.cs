@@ -1435,8 +1435,7 @@ namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
 namespace NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService {
     using System;
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = false),
-    ]
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = false)]
     public class DocumentKindEnumAttribute : Attribute
     {
         public DocumentKindEnumAttribute(string label)
