@@ -461,8 +461,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             bool ret = TWAINMessage.WINAPI_PostThreadMessage(
                                             (uint)(int)((MainMenu)ParentForm).ParentHandle,
                                             (int)TWAINMessage.MessageCode.ID_OKBTN,
-                                            (IntPtr)0,
-                                            (IntPtr)0);
+                                            IntPtr.Zero,
+                                            IntPtr.Zero);
 
                             LogUtil.PutInfoLog("[DocList]UI -> TWAIN DS:ID_OKBTN:ret=" + ret);
                         }
@@ -682,8 +682,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                 TWAINMessage.WINAPI_PostThreadMessage(
                                         (uint)(int)((MainMenu)ParentForm).ParentHandle,
                                         (int)TWAINMessage.MessageCode.NTD_DELETEIMAGEDATA,
-                                        (IntPtr)0,
-                                        (IntPtr)0);
+                                        IntPtr.Zero,
+                                        IntPtr.Zero);
                                 error.Dispose();
                                 return;
                             }
