@@ -573,7 +573,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     // Each 1025 message means the data source is ready for the next image; the
                     // code first picks up the file path it shared, then starts, continues or
                     // finishes the reading dialog.
-                    case 1025: //IMXFER_DATA
+                    case (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_GETIMAGEDATA: //IMXFER_DATA
                         try
                         {
                             SharedMemory mem = new SharedMemory("NTD_SHAREMAPPING_FILENAME");
@@ -694,7 +694,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     // The first parameter equal to 1 means a normal end; any other value is a
                     // cancel. With a null parameter both branches are skipped, and only the event
                     // signal and button re-enable run.
-                    case 1027: //IMXFER_END
+                    case (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_TERMINATEIMAGEDATA: //IMXFER_END
                         LogUtil.PutInfoLog("[DocList]TWAIN MSG End & Cancel");
                         if (e.Param != null)
                         {
@@ -709,7 +709,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                     // result finishes the transfer even with documents left.
                                     if ((CabinetData.Instance().SelectDocid.Length <= CabinetData.Instance().SelectDocidIndex)
                                         && !readimgaedlg.IsNextPage
-                                        || readimgaedlg.WorkingDlgResult != 0)
+                                        || readimgaedlg.WorkingDlgResult != WORKINGDIALOG_RESULT.RESULT_NOERROR)
                                     {
                                         LogUtil.PutInfoLog("[DocList]TWAIN MSG IMG All Finish");
 
@@ -717,7 +717,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                         // 0; the count passed is SelectDocidIndex, the number of
                                         // ids consumed.
                                         if (ObjectionCheckBox1.Checked
-                                            && (readimgaedlg.WorkingDlgResult == 0))
+                                            && (readimgaedlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_NOERROR))
                                         {
                                             LogUtil.PutInfoLog("[DocList]TWAIN SERVER FILE DELETE");
                                             DeleteRowImage(CabinetData.Instance().SelectDocidIndex);
