@@ -211,7 +211,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// </summary>
         protected virtual void ObjectionButton6_Click(object sender, EventArgs e)
         {
-            if ((int)CabinetData.Instance().ExecType == 0)
+            if (CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_STANDALONE)
             {
                 ((MainMenu)ParentForm).NextDialogID = MainMenu.DialogID.NTD00;
             }
@@ -297,13 +297,13 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// </summary>
         public void TWAINGetTWAINMessage(TWAINMessage.TWAIN_WM_MESSAGE MessageId, object[] Param)
         {
-            TwainmessageeventargsEventArgs EventArgs = new TwainmessageeventargsEventArgs();
-            EventArgs.MessageType = (int)MessageId;
-            EventArgs.Param = Param;
+            TwainmessageeventargsEventArgs args = new TwainmessageeventargsEventArgs();
+            args.MessageType = (int)MessageId;
+            args.Param = Param;
             if (twainMessageHandler != null)
             {
                 {
-                    twainMessageHandler(new object(), EventArgs);
+                    twainMessageHandler(new object(), args);
                 }
             }
         }
