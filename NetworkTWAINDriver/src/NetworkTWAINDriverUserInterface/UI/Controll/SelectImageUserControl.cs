@@ -52,7 +52,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// Reading dialog kept alive across TWAIN messages; null means no transfer is in progress,
         /// and the message handler creates, advances and disposes it.
         /// </summary>
-        private ReadingDocumentDialog readimgaedlg;
+        private ReadingDocumentDialog readImageDlg;
 
         [DllImport("kernel32.dll")]
         private static extern IntPtr GlobalLock(IntPtr hMem);
@@ -600,21 +600,21 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             LogUtil.PutInfoLog("[DocList]TWAIN MSG GET IMG");
                             // The first 1025 creates and shows the reading dialog modally; later
                             // 1025 messages arrive while it is open and take the else branch.
-                            if (readimgaedlg == null)
+                            if (readImageDlg == null)
                             {
-                                readimgaedlg = new ReadingDocumentDialog((uint)(int)((MainMenu)ParentForm).ParentHandle);
-                                readimgaedlg.ShowDialog(this.ParentForm);
+                                readImageDlg = new ReadingDocumentDialog((uint)(int)((MainMenu)ParentForm).ParentHandle);
+                                readImageDlg.ShowDialog(this.ParentForm);
                             }
                             else
                             {
                                 // More pages of the current document come first, then the next
                                 // document while SelectDocidIndex is below the number of selected
                                 // ids.
-                                if (readimgaedlg.IsNextPage)
+                                if (readImageDlg.IsNextPage)
                                 {
                                     // Returns at once, because the next 1025 message drives the
                                     // following step.
-                                    readimgaedlg.NextBmpConvStart();
+                                    readImageDlg.NextBmpConvStart();
                                     //まだ続きの処理がある
                                     return;
                                 }
@@ -625,7 +625,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                     {
                                         // Starts the download of the document at the current
                                         // SelectDocidIndex; the next 1025 continues from there.
-                                        readimgaedlg.DocumentDownLoadStart();
+                                        readImageDlg.DocumentDownLoadStart();
                                         //まだ続きの処理がある
                                         return;
                                     }
@@ -633,13 +633,13 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             }
 
                             //画像データのすべてを送り終わった。
-                            if (readimgaedlg == null)
+                            if (readImageDlg == null)
                             {
                                 //DSの後処理は既に行われたので、本処理はスキップ。
                                 return;
                             }
                             //TWAIN DSエラー
-                            if (readimgaedlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_ERROR_FILE)
+                            if (readImageDlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_ERROR_FILE)
                             {
                                 // A file error from the data source ends handling here without the
                                 // retry notice.
@@ -647,7 +647,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             }
                             // Reached once the modal dialog has closed, or when there is no next
                             // page and no next document. If a 1027 message already cleared
-                            // readimgaedlg, the method has returned just above.
+                            // readImageDlg, the method has returned just above.
                             LogUtil.PutInfoLog("[DocList]TWAIN MSG VIEW Error DLG");
 
                             NotificationPopDlg error =
@@ -661,10 +661,10 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                 // Retry disposes the dialog so the next loop pass builds a fresh
                                 // one and starts the transfer again.
                                 this.Refresh();
-                                if (readimgaedlg != null)
+                                if (readImageDlg != null)
                                 {
-                                    readimgaedlg.Dispose();
-                                    readimgaedlg = null;
+                                    readImageDlg.Dispose();
+                                    readImageDlg = null;
                                 }
                             }
                             else if (error.NotifiDialogResult == NetworkTWAINDriver.Classes.Codes.NotifiDialogResult.Return)
@@ -702,14 +702,14 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             if (1 == System.Convert.ToInt32(e.Param[0].ToString()))
                             {
                                 LogUtil.PutInfoLog("[DocList]TWAIN MSG End");
-                                if (readimgaedlg != null)
+                                if (readImageDlg != null)
                                 {
                                     // Evaluates as (all ids consumed and no next page) or (dialog
                                     // result not 0), because && binds tighter than ||. So an error
                                     // result finishes the transfer even with documents left.
                                     if ((CabinetData.Instance().SelectDocid.Length <= CabinetData.Instance().SelectDocidIndex)
-                                        && !readimgaedlg.IsNextPage
-                                        || readimgaedlg.WorkingDlgResult != WORKINGDIALOG_RESULT.RESULT_NOERROR)
+                                        && !readImageDlg.IsNextPage
+                                        || readImageDlg.WorkingDlgResult != WORKINGDIALOG_RESULT.RESULT_NOERROR)
                                     {
                                         LogUtil.PutInfoLog("[DocList]TWAIN MSG IMG All Finish");
 
@@ -717,14 +717,14 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                         // 0; the count passed is SelectDocidIndex, the number of
                                         // ids consumed.
                                         if (ObjectionCheckBox1.Checked
-                                            && (readimgaedlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_NOERROR))
+                                            && (readImageDlg.WorkingDlgResult == WORKINGDIALOG_RESULT.RESULT_NOERROR))
                                         {
                                             LogUtil.PutInfoLog("[DocList]TWAIN SERVER FILE DELETE");
                                             DeleteRowImage(CabinetData.Instance().SelectDocidIndex);
                                         }
-                                        readimgaedlg.Close();
-                                        readimgaedlg.Dispose();
-                                        readimgaedlg = null;
+                                        readImageDlg.Close();
+                                        readImageDlg.Dispose();
+                                        readImageDlg = null;
 
                                         // Unlocking, unsubscribing and clearing the temporary file
                                         // paths together return the screen to its idle state,
@@ -740,15 +740,15 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                             {
                                 LogUtil.PutInfoLog("[DocList]TWAIN MSG IMG Cancel");
 
-                                if (readimgaedlg != null)
+                                if (readImageDlg != null)
                                 {
                                     // DoCancel runs before Close so the dialog can stop its work;
                                     // the user is then shown the configured cancel warning, or
                                     // empty text when it is unset.
-                                    readimgaedlg.DoCancel();
-                                    readimgaedlg.Close();
-                                    readimgaedlg.Dispose();
-                                    readimgaedlg = null;
+                                    readImageDlg.DoCancel();
+                                    readImageDlg.Close();
+                                    readImageDlg.Dispose();
+                                    readImageDlg = null;
 
                                     string err = "";
                                     if (!string.IsNullOrEmpty(NameConfig.GetSetting(NameSections.ErrDialog, "documenterr_cancel")))
@@ -784,7 +784,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                         // Waits one second before re-enabling OK; OK comes back only if the dialog
                         // was torn down above and the grid still has rows.
                         System.Threading.Thread.Sleep(1000);
-                        if (readimgaedlg == null)
+                        if (readImageDlg == null)
                         {
                             if (((DataTable)dataGridView1.DataSource).Rows.Count > 0)
                             {
@@ -795,11 +795,11 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     // Any other message type closes the reading dialog, but it leaves the lock and
                     // the subscription in place.
                     default:
-                        if (readimgaedlg != null)
+                        if (readImageDlg != null)
                         {
-                            readimgaedlg.Close();
-                            readimgaedlg.Dispose();
-                            readimgaedlg = null;
+                            readImageDlg.Close();
+                            readImageDlg.Dispose();
+                            readImageDlg = null;
                         }
                         break;
                 }
