@@ -564,7 +564,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// an image and advances the transfer, 1027 ends or cancels it, and any other message
         /// closes the reading dialog.
         /// </summary>
-        private void SelectImageUserControl_TWAINMessageEvent(object sender, TwainmessageeventargsEventArgs e)
+        private void SelectImageUserControl_TWAINMessageEvent(object sender, Twainmessageeventargs e)
         {
             if (CabinetData.Instance().ExecType == NetworkTWAINDriver.Classes.EXECTYPE.EXECTYPE_VIATWAIN)
             {

@@ -118,7 +118,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// Carries a TWAIN message id, cast to int, and its parameters. The internal constructor
         /// means only code in this assembly can create it.
         /// </summary>
-        public class TwainmessageeventargsEventArgs : EventArgs
+        public class Twainmessageeventargs : EventArgs
         {
 
 
@@ -126,7 +126,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
 
             private object[] param;
 
-            internal TwainmessageeventargsEventArgs()
+            internal Twainmessageeventargs()
             {
             }
 
@@ -156,7 +156,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         }
 
 
-        public delegate void Twainmessageeventhandler(object sender, TwainmessageeventargsEventArgs e);
+        public delegate void Twainmessageeventhandler(object sender, Twainmessageeventargs e);
 
 
         public event Twainmessageeventhandler Twainmessageevent
@@ -297,7 +297,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// </summary>
         public void TWAINGetTWAINMessage(TWAINMessage.TWAIN_WM_MESSAGE MessageId, object[] Param)
         {
-            TwainmessageeventargsEventArgs args = new TwainmessageeventargsEventArgs();
+            Twainmessageeventargs args = new Twainmessageeventargs();
             args.MessageType = (int)MessageId;
             args.Param = Param;
             if (twainMessageHandler != null)
