@@ -559,9 +559,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                 {
                     ((DataTable)this.dataGridView1.DataSource).Rows.Clear();
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    string message = e.Message;
                 }
             }
 

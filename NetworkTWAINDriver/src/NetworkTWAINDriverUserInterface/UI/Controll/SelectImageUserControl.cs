@@ -190,8 +190,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
             //バインドするテーブルを用意する。
             DataTable table = dataSet1.Tables.Add("DocumentList");
             //テーブルに列を追加する。
-            DataColumn column
-                = table.Columns.Add(GetName(NameSections.DocumentList, "list_column_name"), Type.GetType("System.String"));
+            table.Columns.Add(GetName(NameSections.DocumentList, "list_column_name"), Type.GetType("System.String"));
             // Column order matters: the code addresses cells by index 0 to 4 (name, date, size,
             // kind, docid), and the headers come from the localized names. Size is typed UInt64,
             // so numeric sort and the "#,#" format work on it.

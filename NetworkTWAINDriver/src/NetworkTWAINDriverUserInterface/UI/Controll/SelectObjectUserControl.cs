@@ -12,7 +12,6 @@ using NetworkTWAINDriver.Classes.Cfg;
 using NetworkTWAINDriver.Classes.Codes;
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Data;
 using System.Windows.Forms;
 using MainMenu = NetworkTWAINDriver.MainMenu;
@@ -183,7 +182,6 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         {
             {
                 setTitle();
-                ListDictionary dictionary = new ListDictionary();
             }
         }
         /// <summary>
@@ -426,9 +424,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     Help.ShowHelp(this, helpFileName, HelpNavigator.Topic, "Document.htm");
                 }
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                string er = exp.Message;
             }
 
         }
@@ -445,12 +442,10 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
 
         private void dataGridView1_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e)
         {
-            DataGridViewElementStates state = e.StateChanged;
         }
 
         private void dataGridView1_ColumnStateChanged(object sender, DataGridViewColumnStateChangedEventArgs e)
         {
-            DataGridViewElementStates state = e.StateChanged;
         }
 
         /// <summary>
