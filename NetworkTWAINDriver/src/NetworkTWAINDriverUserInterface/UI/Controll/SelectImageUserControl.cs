@@ -428,8 +428,8 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                     {
                         // The handler stays subscribed until message 1027 finishes or cancels the
                         // transfer, and is removed there.
-                        Twainmessageevent +=
-                            new Twainmessageeventhandler(SelectImageUserControl_TWAINMessageEvent);
+                        TwainMessageEvent +=
+                            new TwainMessageEventHandler(SelectImageUserControl_TWAINMessageEvent);
                         LogUtil.PutInfoLog("[DocList]Add TWAIN DS MessageHandller");
 
                         //選択された行のドキュメントIDをキャビネットへ
@@ -563,7 +563,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// an image and advances the transfer, 1027 ends or cancels it, and any other message
         /// closes the reading dialog.
         /// </summary>
-        private void SelectImageUserControl_TWAINMessageEvent(object sender, Twainmessageeventargs e)
+        private void SelectImageUserControl_TWAINMessageEvent(object sender, TwainMessageEventArgs e)
         {
             if (CabinetData.Instance().ExecType == NetworkTWAINDriver.Classes.EXECTYPE.EXECTYPE_VIATWAIN)
             {
@@ -730,7 +730,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
                                         // ready for the next OK.
                                         IsLockBtn = false;
 
-                                        Twainmessageevent -= new Twainmessageeventhandler(SelectImageUserControl_TWAINMessageEvent);
+                                        TwainMessageEvent -= new TwainMessageEventHandler(SelectImageUserControl_TWAINMessageEvent);
                                         CabinetData.Instance().ClearTmpFileFullPath();
                                     }
                                 }
@@ -768,7 +768,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
 
                                     IsLockBtn = false;
 
-                                    Twainmessageevent -= new Twainmessageeventhandler(SelectImageUserControl_TWAINMessageEvent);
+                                    TwainMessageEvent -= new TwainMessageEventHandler(SelectImageUserControl_TWAINMessageEvent);
                                     CabinetData.Instance().ClearTmpFileFullPath();
                                 }
                             }

@@ -4,7 +4,7 @@
  * the selected row. After a sort it finds that copy again, reselects the matching row and saves
  * the sort string under a key chosen by GetDialogID. Derived screens override GetDialogID,
  * CreateHelpList and ShowSearchDlg, and ShowSearchDlg runs once on the first Paint. TWAIN messages
- * that reach TWAINGetTWAINMessage are passed on to every subscriber of Twainmessageevent.
+ * that reach TWAINGetTWAINMessage are passed on to every subscriber of TwainMessageEvent.
  */
 using NetworkTWAINDriver;
 using NetworkTWAINDriver.Classes;
@@ -109,15 +109,15 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         protected NtdSections nsuSection;
 
         /// <summary>
-        /// The backing delegate for Twainmessageevent; it is null while there are no subscribers.
+        /// The backing delegate for TwainMessageEvent; it is null while there are no subscribers.
         /// </summary>
-        private Twainmessageeventhandler twainMessageHandler;
+        private TwainMessageEventHandler twainMessageHandler;
 
         /// <summary>
         /// Carries a TWAIN message id, cast to int, and its parameters. The internal constructor
         /// means only code in this assembly can create it.
         /// </summary>
-        public class Twainmessageeventargs : EventArgs
+        public class TwainMessageEventArgs : EventArgs
         {
 
 
@@ -125,7 +125,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
 
             private object[] param;
 
-            internal Twainmessageeventargs()
+            internal TwainMessageEventArgs()
             {
             }
 
@@ -155,10 +155,10 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         }
 
 
-        public delegate void Twainmessageeventhandler(object sender, Twainmessageeventargs e);
+        public delegate void TwainMessageEventHandler(object sender, TwainMessageEventArgs e);
 
 
-        public event Twainmessageeventhandler Twainmessageevent
+        public event TwainMessageEventHandler TwainMessageEvent
         {
             // Synchronized locks on the instance, so two threads subscribing or unsubscribing at
             // once cannot lose a handler. Combining with null gives the new handler, and removing
@@ -166,12 +166,12 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             add
             {
-                twainMessageHandler = (Twainmessageeventhandler)System.Delegate.Combine(twainMessageHandler, value);
+                twainMessageHandler = (TwainMessageEventHandler)System.Delegate.Combine(twainMessageHandler, value);
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             remove
             {
-                twainMessageHandler = (Twainmessageeventhandler)System.Delegate.Remove(twainMessageHandler, value);
+                twainMessageHandler = (TwainMessageEventHandler)System.Delegate.Remove(twainMessageHandler, value);
             }
         }
 
@@ -295,7 +295,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
         /// </summary>
         public void TWAINGetTWAINMessage(TWAINMessage.TWAIN_WM_MESSAGE MessageId, object[] Param)
         {
-            Twainmessageeventargs args = new Twainmessageeventargs();
+            TwainMessageEventArgs args = new TwainMessageEventArgs();
             args.MessageType = (int)MessageId;
             args.Param = Param;
             if (twainMessageHandler != null)
