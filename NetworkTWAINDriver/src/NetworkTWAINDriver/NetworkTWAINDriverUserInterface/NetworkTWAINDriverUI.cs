@@ -132,9 +132,7 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
                 // and finally, so the wait is set with UIView false and Ntd_StartUI returns zero.
                 if (ret == false)
                 {
-                    string  err = "[NetworkTWAINDriverUI]No Exist Setting File or Fatal File";
-                    Exception e = new Exception(err);
-                    throw e;
+                    throw new Exception("[NetworkTWAINDriverUI]No Exist Setting File or Fatal File");
                 }
                 LogUtil.PutInfoLog("[NetworkTWAINDriverUI] TWAIN START");
                 CabinetData.Instance().ExecType = EXECTYPE.EXECTYPE_VIATWAIN;
@@ -190,7 +188,7 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
                     // 1920 with a 400-wide dialog gives 760.
                     int x = Screen.PrimaryScreen.WorkingArea.Width;
                     madePosX = (x - m.Width) / 2;
-                };
+                }
 
                 int madePosY = twainApppoint.Y + (twainAppsize.Height - m.Size.Height) / 2;
                 //PosYのマイナス値は認めない（マイナスになりそうな場合は、一旦デフォルト値に力技で変更する）,画面端５ピクセルはギズギズすると表示できないので、同じく力技で対応(とりあえずの暫定対策)
@@ -287,7 +285,7 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
 
                     // Message 1025 carries no parameters; the path is left in
                     // CabinetData.LocalFilePath rather than in the message.
-                    TWAINMessage.WINAPI_PostMessage(MainWindowHandle, 1025, IntPtr.Zero, IntPtr.Zero);
+                    TWAINMessage.WINAPI_PostMessage(MainWindowHandle, (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_GETIMAGEDATA, IntPtr.Zero, IntPtr.Zero);
                     ret = 1;
                 }
             }
@@ -328,7 +326,7 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
 
                 LogUtil.PutInfoLog("[NetworkTWAINDriverUI] Ntd_TerminateImageData -> MGS:CANCEL");
                 // The error code goes out as the message's wParam.
-                TWAINMessage.WINAPI_PostMessage(MainWindowHandle, 1027, new IntPtr(errcode), IntPtr.Zero);
+                TWAINMessage.WINAPI_PostMessage(MainWindowHandle, (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_TERMINATEIMAGEDATA, new IntPtr(errcode), IntPtr.Zero);
                 WaitHandle[] waits = new WaitHandle[1];
                 waits[0] = CabinetData.Instance().WaitSignal;
                 // Waits without limit; in this class the signal is set by Ntd_GetImageData or
@@ -375,7 +373,7 @@ namespace NetworkTWAINDriver.NetworkTWAINDriverUserInterface
                 if (MainWindowHandle != IntPtr.Zero)
                 {
                     // Posts message 1026 with the termination mode as wParam.
-                    TWAINMessage.WINAPI_PostMessage(MainWindowHandle, 1026, new IntPtr(tnmode), IntPtr.Zero);
+                    TWAINMessage.WINAPI_PostMessage(MainWindowHandle, (int)TWAINMessage.TWAIN_WM_MESSAGE.TWM_TERMINATEUI, new IntPtr(tnmode), IntPtr.Zero);
                     WaitHandle[] waits = new WaitHandle[1];
                     waits[0] = wait;
                     // Blocks until UIMain's finally block sets the event after the dialog has
