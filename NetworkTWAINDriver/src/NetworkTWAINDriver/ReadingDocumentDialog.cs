@@ -112,7 +112,6 @@ namespace NetworkTWAINDriver
 
 			if(CabinetData.Instance().SelectDocid != null && CabinetData.Instance().SelectDocid.Length >0){
 				DocNum = CabinetData.Instance().SelectDocid.Length;
-				int DocIndex=CabinetData.Instance().SelectDocidIndex;
 			}
 		}
 
@@ -179,13 +178,11 @@ namespace NetworkTWAINDriver
 						// text.
 						if(backwork.CancellationPending){
 							e.Cancel = true;
-							Exception ee=new Exception("cancel");
-							throw ee;
+							throw new Exception("cancel");
 						}
 						if(Is_Cancel){
 							e.Cancel = true;
-							Exception ee=new Exception("cancel");
-							throw ee;
+							throw new Exception("cancel");
 						}
 					}while(ContentLength > roopcnt);
 					// A body shorter or longer than Content-Length ends as a corrupt-file error.
@@ -243,14 +240,12 @@ namespace NetworkTWAINDriver
 				}
 				if(Is_Cancel){
 					e.Cancel=true;
-					Exception ex=new Exception("cancel");
-					throw ex;
+					throw new Exception("cancel");
 				}
 				// When the inherited timer_tick flag is set, the wait is abandoned with an error.
 				if(timer_tick){
 					LogUtil.PutInfoLog("[ReadDocDlg]HDD SLEEP ERROR TIMEOUT ");
-					Exception ex=new Exception("HDD SLEEP TIMEOUT");
-					throw ex;
+					throw new Exception("HDD SLEEP TIMEOUT");
 				}
 				// With no timer running, the body was read in full, so the loop ends. Otherwise it
 				// sleeps for the Retry-After interval and requests again.
@@ -276,8 +271,7 @@ namespace NetworkTWAINDriver
 			// More converted pages than the page count means the shared counters are out of step,
 			// so the start stops.
 			if(MaxfileIndex < NextfileIndex){
-				Exception ex=new Exception("ｲﾝﾃﾞｯｸｽが不正");
-				throw ex;
+				throw new Exception("ｲﾝﾃﾞｯｸｽが不正");
 			}
 			//both save and application
 			if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
@@ -402,10 +396,10 @@ namespace NetworkTWAINDriver
 			if(backwork.IsBusy){
 
 				if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-					progressvalue=(double)(e.ProgressPercentage/(double)DocNum)/2;
+					progressvalue=(e.ProgressPercentage/(double)DocNum)/2;
 				}
 				else{//save only
-					progressvalue=(double)(e.ProgressPercentage/(double)DocNum)*1;
+					progressvalue=(e.ProgressPercentage/(double)DocNum)*1;
 				}
 				// The bar shows the overall value, which only grows.
 				if((int)(BeforeProgressValue+progressvalue) > progressBar1.Value){
@@ -425,7 +419,7 @@ namespace NetworkTWAINDriver
 					daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 		            LogUtil.PutInfoLog("[ReadDocDlg]DL Cancel Completed");
 					if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-		                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,new System.IntPtr(0),new System.IntPtr(0));
+		                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 					}
 				}
 				else{
@@ -443,7 +437,7 @@ namespace NetworkTWAINDriver
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 	            LogUtil.PutInfoLog("[ReadDocDlg]DL Cancel Completed");
 				if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-	                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,new System.IntPtr(0),new System.IntPtr(0));
+	                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 				}
 			}
 			else{
@@ -562,14 +556,14 @@ namespace NetworkTWAINDriver
 				IsFin=true;//文書一覧画面を閉じる
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_ERROR_FILE;
 				
-	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(-1),new IntPtr(0));
+	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(-1),IntPtr.Zero);
 			}
 			else if (e.Cancelled)
 			{
 				//キャンセルシナリオ
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 	            LogUtil.PutInfoLog("[ReadDocDlg]CnvFile Cancel Complete");
-	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINCPC_COMPLTE,new IntPtr(0),new IntPtr(0));
+	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 			}
 			else{
                 // A failure to open LocalFilePath for reading is only shown in a message box and
@@ -590,12 +584,12 @@ namespace NetworkTWAINDriver
 				// The counters are kept, so NextBmpConvStart converts the following page.
 				if(IsNextPage){
 					//処理は繰り返しなので完了しない。
-		            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),new IntPtr(0));
+		            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
 					LogUtil.PutInfoLog("[ReadDocDlg]CnvFile to be NextPage....");
 				}
 				else{
 					if(CabinetData.Instance().SelectDocid.Length > CabinetData.Instance().SelectDocidIndex+1){
-			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),new IntPtr(0));
+			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
 						LogUtil.PutInfoLog("[ReadDocDlg]CnvFile to be NextImg....");
 						// Resetting the counters makes the next DocumentDownLoadStart download the
 						// next document instead of converting.
@@ -605,7 +599,7 @@ namespace NetworkTWAINDriver
 					else{
 						IsFin=true;
 						progressBar1.Value =100;
-			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(1),new IntPtr(0));
+			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(1),IntPtr.Zero);
 			            LogUtil.PutInfoLog("[ReadDocDlg]CnvFile Fin");	
 					}
 					// Moves to the next document, banks this one's progress and closes the
@@ -723,8 +717,7 @@ namespace NetworkTWAINDriver
 			document = CabinetData.Instance().GetDocument(CabinetData.Instance().SelectDocid[CabinetData.Instance().SelectDocidIndex]);
 
 			if(MaxfileIndex < NextfileIndex){
-				Exception ex=new Exception("ｲﾝﾃﾞｯｸｽが不正");
-				throw ex;
+				throw new Exception("ｲﾝﾃﾞｯｸｽが不正");
 			}
 			//both save and application
 			if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
