@@ -4,7 +4,7 @@
  * DocumentDownLoadStart picks the document at CabinetData's SelectDocidIndex, builds the local
  * path and request URI, and starts backwork. When backwork finishes, save-only mode closes the
  * dialog, while scanner mode starts the inherited backgroundWorker1, whose DowWork converts one
- * page. After each page a thread message to ParenthWnd carries 2 for more work, 1 for the end, or
+ * page. After each page a thread message to ParentThreadId carries 2 for more work, 1 for the end, or
  * -1 for an error. NextBmpConvStart or DocumentDownLoadStart then continues, sharing the page
  * counters, progress totals and the CabinetData index.
  */
@@ -48,7 +48,7 @@ namespace NetworkTWAINDriver
 		/// document.
 		/// </summary>
 		int NextfileIndex=0;
-		uint ParenthWnd;
+		uint ParentThreadId;
 		/// <summary>
 		/// Progress earned by finished documents; progressvalue holds the current document's share
 		/// and is added here when that document ends.
@@ -71,13 +71,13 @@ namespace NetworkTWAINDriver
 		private string overwrite="";
 
 		/// <summary>
-		/// ParenthWnd is the thread that receives the completion messages posted by the completion
+		/// ParentThreadId is the thread that receives the completion messages posted by the completion
 		/// handlers.
 		/// </summary>
-		public ReadingDocumentDialog(uint parenthWnd)
+		public ReadingDocumentDialog(uint parentThreadId)
 		{
 			InitializeComponent();
-			ParenthWnd=parenthWnd;
+			ParentThreadId=parentThreadId;
 
 			backwork = new System.ComponentModel.BackgroundWorker();
 			//BackgroundWorkerに対して非同期処理を実行する
@@ -147,8 +147,8 @@ namespace NetworkTWAINDriver
 					if (stContent.CanTimeout){
 	                    stContent.ReadTimeout=timeout;
 					}
-					int ReadedBytes = 1000 ;
-					int roopcnt=0;
+					int chunkSize = 1000 ;
+					int receivedBytes=0;
 	                // FileMode.Create truncates the file, so every retry starts the local copy
 	                // from zero.
 	                stOutput = new FileStream(localfile,FileMode.Create) ;
@@ -160,16 +160,16 @@ namespace NetworkTWAINDriver
 						if(timer1.Enabled){
 							ClearTimerThread();
 						}
-						byte[] Buffer = new byte[ReadedBytes] ;
-						Read = stContent.Read(Buffer,0,ReadedBytes) ;
+						byte[] Buffer = new byte[chunkSize] ;
+						Read = stContent.Read(Buffer,0,chunkSize) ;
 						if(Read == 0){break;}
 						stOutput.Write(Buffer,0,Read);
-						roopcnt=roopcnt+Read;
+						receivedBytes=receivedBytes+Read;
 	                    // Reports the integer percentage only when it grows; for example, 250000
 	                    // of 1000000 bytes gives 25. The product is a long, so files over 21 MB do
 	                    // not overflow it.
-	                    if(pval < (int)(roopcnt*100L/ContentLength)){
-	                        pval=(int)(roopcnt*100L/ContentLength);
+	                    if(pval < (int)(receivedBytes*100L/ContentLength)){
+	                        pval=(int)(receivedBytes*100L/ContentLength);
 	                        backwork.ReportProgress(pval);
 	                    }
 						// Both the worker's cancel request and the inherited Is_Cancel flag end
@@ -184,9 +184,9 @@ namespace NetworkTWAINDriver
 							e.Cancel = true;
 							throw new Exception("cancel");
 						}
-					}while(ContentLength > roopcnt);
+					}while(ContentLength > receivedBytes);
 					// A body shorter or longer than Content-Length ends as a corrupt-file error.
-					if(ContentLength != roopcnt){
+					if(ContentLength != receivedBytes){
 						throw new Exception("ファイルが破損している。");
 					}
 	            }
@@ -200,11 +200,11 @@ namespace NetworkTWAINDriver
 							// The timer is armed only once, so repeated 503s during one wait do
 							// not restart it.
 							if(!timer1.Enabled){
-	                            string Continue_val=hres.GetResponseHeader("Retry-After");
-	                            LogUtil.PutInfoLog("[ReadDocDlg]HDD Sleep interval:"+Continue_val);
+	                            string retryAfter=hres.GetResponseHeader("Retry-After");
+	                            LogUtil.PutInfoLog("[ReadDocDlg]HDD Sleep interval:"+retryAfter);
 	                            // Retry-After is taken in seconds; "30" gives 30000 ms. A
 	                            // non-numeric header throws here and fails the download.
-	                            interval=Convert.ToInt16(Continue_val)*1000;
+	                            interval=Convert.ToInt16(retryAfter)*1000;
 								SetTimerThread();
 							}
 							// Closed so that the connection is free for the retry.
@@ -410,7 +410,7 @@ namespace NetworkTWAINDriver
 
 		/// <summary>
 		/// Turns the download outcome into daialogResult and decides whether to close, continue
-		/// into conversion, or notify ParenthWnd.
+		/// into conversion, or notify ParentThreadId.
 		/// </summary>
 		private void backwork_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
@@ -419,7 +419,7 @@ namespace NetworkTWAINDriver
 					daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 		            LogUtil.PutInfoLog("[ReadDocDlg]DL Cancel Completed");
 					if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-		                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
+		                TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 					}
 				}
 				else{
@@ -437,7 +437,7 @@ namespace NetworkTWAINDriver
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 	            LogUtil.PutInfoLog("[ReadDocDlg]DL Cancel Completed");
 				if(CabinetData.Instance().ExecType == EXECTYPE.EXECTYPE_VIATWAIN){
-	                TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
+	                TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)NetworkTWAINDriver.Classes.TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 				}
 			}
 			else{
@@ -535,7 +535,7 @@ namespace NetworkTWAINDriver
 		}
 
 		/// <summary>
-		/// Publishes NextPage and posts a message to ParenthWnd: wParam -1 for an error, 2 while
+		/// Publishes NextPage and posts a message to ParentThreadId: wParam -1 for an error, 2 while
 		/// pages or documents remain, and 1 at the end.
 		/// </summary>
 		protected override void RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -556,14 +556,14 @@ namespace NetworkTWAINDriver
 				IsFin=true;//文書一覧画面を閉じる
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_ERROR_FILE;
 				
-	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(-1),IntPtr.Zero);
+	            TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(-1),IntPtr.Zero);
 			}
 			else if (e.Cancelled)
 			{
 				//キャンセルシナリオ
 				daialogResult = WORKINGDIALOG_RESULT.RESULT_CANCEL;
 	            LogUtil.PutInfoLog("[ReadDocDlg]CnvFile Cancel Complete");
-	            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
+	            TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)TWAINVALUE.TWM_TWAINCPC_COMPLTE,IntPtr.Zero,IntPtr.Zero);
 			}
 			else{
                 // A failure to open LocalFilePath for reading is only shown in a message box and
@@ -584,12 +584,12 @@ namespace NetworkTWAINDriver
 				// The counters are kept, so NextBmpConvStart converts the following page.
 				if(IsNextPage){
 					//処理は繰り返しなので完了しない。
-		            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
+		            TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
 					LogUtil.PutInfoLog("[ReadDocDlg]CnvFile to be NextPage....");
 				}
 				else{
 					if(CabinetData.Instance().SelectDocid.Length > CabinetData.Instance().SelectDocidIndex+1){
-			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
+			            TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(2),IntPtr.Zero);
 						LogUtil.PutInfoLog("[ReadDocDlg]CnvFile to be NextImg....");
 						// Resetting the counters makes the next DocumentDownLoadStart download the
 						// next document instead of converting.
@@ -599,7 +599,7 @@ namespace NetworkTWAINDriver
 					else{
 						IsFin=true;
 						progressBar1.Value =100;
-			            TWAINMessage.WINAPI_PostThreadMessage(ParenthWnd,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(1),IntPtr.Zero);
+			            TWAINMessage.WINAPI_PostThreadMessage(ParentThreadId,(int)TWAINVALUE.TWM_TWAINDLFILE_COMPLTE,new IntPtr(1),IntPtr.Zero);
 			            LogUtil.PutInfoLog("[ReadDocDlg]CnvFile Fin");	
 					}
 					// Moves to the next document, banks this one's progress and closes the
