@@ -36,11 +36,11 @@ namespace NetworkTWAINDriver
         /// </summary>
         private NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE nw_lasterror;
 
-        private String ConnetctDeviceAddr = "";
+        private String connectDeviceAddr = "";
         public SearchingDocumentDialog()
         {
             this.InitializeComponent();
-            this.ConnetctDeviceAddr = NetworkTWAINDriver.Classes.CabinetData.Instance().ServerIpAddress;
+            this.connectDeviceAddr = NetworkTWAINDriver.Classes.CabinetData.Instance().ServerIpAddress;
             imageBox = NetworkTWAINDriver.Classes.CabinetData.Instance().GetImageBox(NetworkTWAINDriver.Classes.CabinetData.Instance().SelectBoxid);
         }
         /// <summary>
@@ -108,7 +108,7 @@ namespace NetworkTWAINDriver
                             {
                                 // An address containing a dot is sent as IPv4; any other address
                                 // is sent as IPv6. The other field keeps its last assigned value.
-                                if(devices[nic].IpAddress[ip].ToString().IndexOf('.') >= 0)     
+                                if(devices[nic].IpAddress[ip].IndexOf('.') >= 0)     
                                 {
                                     clientInfo.IPv4address = devices[nic].IpAddress[ip];
                                 }
@@ -187,7 +187,7 @@ namespace NetworkTWAINDriver
                 {
                     reqDocList.password = NetworkTWAINDriver.Classes.CabinetData.Instance().Inputpass;
                 }
-                reqDocList.sortKey = 6;
+                reqDocList.sortKey = (int)TIB_SORT_KEY.TIB_SORT_DOCUMENT_DATE;
                 reqDocList.sortOrder = true;
 
                 int index = 0;
@@ -330,7 +330,7 @@ namespace NetworkTWAINDriver
         {
             get
             {
-                return Convert.ToInt32(maxFileSize.ToString().Length);
+                return maxFileSize.ToString().Length;
             }
         }
         #endregion
