@@ -59,10 +59,10 @@ namespace NetworkTWAINDriver
             int timeout = 5000;
             if (string.IsNullOrEmpty(NetworkTWAINDriver.Classes.Cfg.NtdConfig.GetSetting(NetworkTWAINDriver.Classes.Codes.NtdSections.TimeOut, "webserch_doc")) == false)
             {
-                string timouttmep = NetworkTWAINDriver.Classes.Cfg.NtdConfig.GetSetting(NetworkTWAINDriver.Classes.Codes.NtdSections.TimeOut, "webserch_doc");
-                if (cu.IsNumeric(timouttmep) == true)
+                string timeoutSetting = NetworkTWAINDriver.Classes.Cfg.NtdConfig.GetSetting(NetworkTWAINDriver.Classes.Codes.NtdSections.TimeOut, "webserch_doc");
+                if (cu.IsNumeric(timeoutSetting) == true)
                 {
-                    timeout = System.Convert.ToInt32(timouttmep);
+                    timeout = System.Convert.ToInt32(timeoutSetting);
                 }
             }
 
@@ -86,7 +86,7 @@ namespace NetworkTWAINDriver
                 {
                     ci.versionC = NetworkTWAINDriver.Classes.CabinetData.Instance().ClientVersion;
                 }
-                ci.hostname = System.Net.Dns.GetHostName(); ;
+                ci.hostname = System.Net.Dns.GetHostName();
                 ci.charSetC = NetworkTWAINDriver.Classes.CabinetData.Instance().ClientCharaSet;
                 NetworkTWAINDriver.Classes.NetworkDeviceInfoCollection ndi = new NetworkTWAINDriver.Classes.NetworkDeviceInfoCollection();
                 for (int i = 0; i < ndi.NicCount; i++)
@@ -96,7 +96,7 @@ namespace NetworkTWAINDriver
                         ci.MACaddress = ndi[i].PhysicalAddress;
                         for (int j = 0; j < ndi[i].IpAddressCount; j++)
                         {
-                            if (ndi[i].IpAddress[j].ToString().IndexOf('.') >= 0)
+                            if (ndi[i].IpAddress[j].IndexOf('.') >= 0)
                             {
                                 ci.IPv4address = ndi[i].IpAddress[j];
                             }
@@ -161,7 +161,7 @@ namespace NetworkTWAINDriver
                     {
                         this.ClearTimerThread();
                     }
-                } else if (result.statusCode == -2000)
+                } else if (result.statusCode == (int)NetworkTWAINWebServerClient.WebService.ImageBoxTWAINService.TIB_STATUS_CODE.TIB_STATUS_HDD_SLEEP)
                 {
                     //LOGOUT HDD SLEEP
                     NetworkTWAINDriver.Classes.LogUtil.PutErrorLog("[DeleteDlg]DELETE HDD SLEEP");
