@@ -232,9 +232,7 @@ namespace NetworkTWAINDriver.UI.Parts
                 pos = aText.IndexOf('\n', prevPos);
             }
 
-            int colOfScrCol = aCaretPos - prevPos + 1;
-
-            return colOfScrCol;
+            return aCaretPos - prevPos + 1;
         }
 
         private void MoveTextCursorForword(Object sender)
@@ -315,7 +313,7 @@ namespace NetworkTWAINDriver.UI.Parts
 
         private void textOct1_TextChanged(object sender, EventArgs e)
         {
-            if (((Object)sender).GetType().Equals(typeof(System.Windows.Forms.TextBox)))
+            if (sender.GetType().Equals(typeof(System.Windows.Forms.TextBox)))
             {
                 TextBox t = (TextBox)sender;
 
