@@ -169,7 +169,7 @@ namespace NetworkTWAINDriver.Classes
             ServerLocation = "";
             ClientVersion = NtdConfig.GetSetting(NtdSections.ClientWebService, "client_version");
             int charSet;
-            ClientCharaSet = int.TryParse(NtdConfig.GetSetting(NtdSections.ClientWebService, "client_charset"), out charSet) ? charSet : 17;
+            ClientCharaSet = int.TryParse(NtdConfig.GetSetting(NtdSections.ClientWebService, "client_charset"), out charSet) ? charSet : (int)TIB_CHARACTER_SET.TIB_CHARACTER_SJIS;
             ServerCharaSet = 0;
             ClientInfoCabinet = null;
             ImageBoxListCabinet = null;

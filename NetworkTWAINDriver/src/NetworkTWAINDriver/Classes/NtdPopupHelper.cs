@@ -21,8 +21,7 @@ namespace NetworkTWAINDriver.Classes
 		private NtdPopupHelper() {
 			// The help file path is the configured driver root joined with the help_file setting
 			// of the Initialization section.
-			string fileFull = NtdConfig.GetNtdRoot() + Path.DirectorySeparatorChar + NtdConfig.GetSetting(NtdSections.Initialization, "help_file");
-			helpFile = fileFull;
+			helpFile = NtdConfig.GetNtdRoot() + Path.DirectorySeparatorChar + NtdConfig.GetSetting(NtdSections.Initialization, "help_file");
 		}
 
 
