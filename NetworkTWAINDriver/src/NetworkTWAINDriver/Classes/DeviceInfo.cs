@@ -294,10 +294,10 @@ namespace NetworkTWAINDriver.Classes
                 // The timeout setting is in seconds and is turned into milliseconds, so "3" gives
                 // 3000; a missing or non-numeric value leaves miliTimeout at whatever
                 // DiscoveryCond starts with.
-                int msTimeout = 0;
-                if (Int32.TryParse(timeout, out msTimeout))
+                int secTimeout = 0;
+                if (Int32.TryParse(timeout, out secTimeout))
                 {
-                    cond.miliTimeout = msTimeout * 1000;
+                    cond.miliTimeout = secTimeout * 1000;
                 }
 
                 //-----------------------------------

@@ -28,9 +28,9 @@ namespace NetworkTWAINDriver.Classes.Cfg
             
             // The path is the root, a slash, then the file name, so root R and name_file N give
             // R/N.
-            string sec2 = NtdConfig.GetNtdRoot() + "/" +
+            string path = NtdConfig.GetNtdRoot() + "/" +
                 NtdConfig.GetSetting(NtdSections.Initialization, "name_file");
-            dictionary = INIFileManager.ReadIniFile(sec2);
+            dictionary = INIFileManager.ReadIniFile(path);
         }
 
         public static string GetSetting(NameSections section, string key)
