@@ -154,7 +154,7 @@ namespace NetworkTWAINDriver.Classes
             }
         }
 
-        public bool IsSll
+        public bool IsSsl
         {
             get
             {

@@ -134,7 +134,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
             SetConfig.Save(SetSections.ConnectInfo, "device_name", device.DeviceNm);
             SetConfig.Save(SetSections.ConnectInfo, "device_ipaddress", device.DispAddress);
             SetConfig.Save(SetSections.ConnectInfo, "device_port", device.PortNo.ToString());
-            SetConfig.Save(SetSections.ConnectInfo, "device_protcol", device.IsSll ? "1" : "0");
+            SetConfig.Save(SetSections.ConnectInfo, "device_protcol", device.IsSsl ? "1" : "0");
             SetConfig.Save(SetSections.ConnectInfo, "device_locate", device.Location);
             SetConfig.Save(SetSections.Environment, "skip_devicelist", ObjectionCheckBox1.Checked ? "1" : "0");
 
@@ -143,7 +143,7 @@ namespace NetworkTWAINDriverUserInterface.UI.Controll
             cabinet.ServerHostName = device.DeviceNm;
             cabinet.ServerIpAddress = device.DispAddress;
             cabinet.ServerPortNo = device.PortNo;
-            cabinet.ServerSSL = device.IsSll;
+            cabinet.ServerSSL = device.IsSsl;
             cabinet.ServerLocation = device.Location;
             ((MainMenu)ParentForm).NextDialogID = MainMenu.DialogID.NTD02;
         }
